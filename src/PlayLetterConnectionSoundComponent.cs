@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays a random clip from the matching array. Random.Range with ints excludes the upper bound, so
+/// every clip can be picked, and each array must hold at least one clip.
+/// </summary>
+public class PlayLetterConnectionSoundComponent : MonoBehaviour 
+{
+	public AudioSource linkedConnectionEffectAudioSourceComponent;
+	public AudioSource linkedGlowAnimationAudioSourceComponent;
+	
+	public AudioClip[] connectionMadeSounds;
+	public AudioClip[] glowAnimationSounds;
+	
+	public void PlayLetterConnectedSound()
+	{
+		int randomSound = Random.Range(0, connectionMadeSounds.Length);
+		AudioClip currentSound = connectionMadeSounds[randomSound];
+		
+		this.linkedConnectionEffectAudioSourceComponent.audio.clip = currentSound;
+		this.linkedConnectionEffectAudioSourceComponent.Play();
+	}
+	
+	public void PlayGlowAnimationSounds()
+	{
+		int randomSound = Random.Range(0, glowAnimationSounds.Length);
+		AudioClip currentSound = glowAnimationSounds[randomSound];
+		
+		this.linkedGlowAnimationAudioSourceComponent.audio.clip = currentSound;
+		this.linkedGlowAnimationAudioSourceComponent.Play();
+	}
+}

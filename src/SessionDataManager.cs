@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SessionDataManager
+{
+    public Data.LevelData CurrentlyLoadedLevel { get; set; }
+}
