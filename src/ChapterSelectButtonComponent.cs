@@ -58,7 +58,7 @@ public class ChapterSelectButtonComponent : BaseMonoBehaviour
     {
         // Ignores failed loads and events that arrive before ShowButton gave this button a
         // chapter.
-        if ((PelriBexEngine.LoadState)e.State == PelriBexEngine.LoadState.SUCCEEDED && ChapterDataToLoad != null)
+        if (e.State == Network.RequestState.Success && ChapterDataToLoad != null)
         {
             ShowButton(ChapterDataToLoad);
         }

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Facebook.MiniJSON;
-using P31RestKit;
 using LevelGeneration;
 
 public class Fasebook : MonoBehaviour

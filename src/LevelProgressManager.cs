@@ -9,6 +9,7 @@ public class LevelProgressManager : MonoBehaviour
 {
 	public enum LevelState
 	{
+		NO_LEVEL_LOADED,
 		ANIMATING_IN,
 		PLAYING,
 		ANIMATING_OUT
@@ -36,7 +37,7 @@ public class LevelProgressManager : MonoBehaviour
 	protected void Start()
 	{
 		// Start animating this level's words into place.
-		CurrentLevelState = LevelState.ANIMATING_IN;
+		CurrentLevelState = WordLayerHasTrees() ? LevelState.ANIMATING_IN : LevelState.NO_LEVEL_LOADED;
 		List<BackgroundImageComponent> allBackgroundImageComponents = BackgroundImageComponent.GetAllBackgroundImageComponents();
 		for (int iBackground = 0; iBackground < allBackgroundImageComponents.Count; iBackground++)
 		{
@@ -50,8 +51,8 @@ public class LevelProgressManager : MonoBehaviour
 		// Only wait for the transition in if we have a "tree" to animate in.
 		if (WordLayerHasTrees())
 		{
-			// Without trees the state stays ANIMATING_IN, because only this coroutine ever sets
-			// PLAYING.
+			// Without trees the state stays NO_LEVEL_LOADED until InitializeNewLevelData brings a
+			// level in; only this coroutine ever sets PLAYING.
 			StartCoroutine(SetPlayingStateAfterTransitionInFinished());
 		}
 	}
@@ -68,7 +69,7 @@ public class LevelProgressManager : MonoBehaviour
 		CurrentLevelState = LevelState.PLAYING;
 	}
 
-	public void InitializeNewLevelData(bool rethemeLevel)
+	public void InitializeNewLevelData(bool rethemeLevel = true)
 	{
 		// enable background animation component
 		endingWordAnimator.finalPassageBackgroundAnimationComponent.gameObject.SetActive(true);
@@ -91,6 +92,7 @@ public class LevelProgressManager : MonoBehaviour
 
 		// Initialize the set of level data for this level
 		sceneWordTreeDataManagerComponent.InitializeSceneData(rethemeLevel);
+		CurrentLevelState = LevelState.ANIMATING_IN;
 		
 	}
 

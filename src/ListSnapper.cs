@@ -122,7 +122,7 @@ public class ListSnapper : MonoBehaviour
 	private bool isAlreadySnapped(Transform toCheck, ListDirection dir)
 	{
 		bool answer= false;
-		if(dir == ListDirection.Horizontal)
+		if(dir == ListDirection.HORIZONTAL)
 		{
 			// Exact float equality: a near-centered item still runs a full snap.
 			answer = (toCheck.position.x == transform.position.x);
@@ -138,7 +138,7 @@ public class ListSnapper : MonoBehaviour
 		Vector3 startPos;
 		Vector3 endPos;
 		
-		if(direction == ListDirection.Horizontal)
+		if(direction == ListDirection.HORIZONTAL)
 		{
 			startPos = chunkParent.transform.position;
 			endPos   = startPos;

@@ -48,6 +48,15 @@ public class PelriBexEngine : ZenEngine
     /// </summary>
     protected override void InitializeEngine()
     {
+        // The logging handlers go first so the logs of the data managers built by the base reach
+        // the engine log; removing them first keeps a second initialization from doubling them.
+        DebugUtils.Logged -= LoggingHandler;
+        DebugUtils.Logged += LoggingHandler;
+        DebugUtils.WarningLogged -= WarnLoggingHandler;
+        DebugUtils.WarningLogged += WarnLoggingHandler;
+        DebugUtils.ErrorLogged -= ErrorLoggingHandler;
+        DebugUtils.ErrorLogged += ErrorLoggingHandler;
+
         // Base setup runs first; handlers are attached before InitializeService so no load event
         // is missed.
         base.InitializeEngine();
@@ -97,7 +106,7 @@ public class PelriBexEngine : ZenEngine
 
     private void AppStoreLayer_InventoryLoaded(object sender, InventoryEventArgs e)
     {
-        if (e.State == TransactionLayerState.SUCCESS)
+        if (e.State == Network.RequestState.Success)
         {
             DebugUtils.Log("Store Load Succeeded!");
             DebugUtils.Log("Store Type: " + sender.GetType().ToString());
@@ -129,7 +138,7 @@ public class PelriBexEngine : ZenEngine
 
     private void AppStoreLayer_StoreListLoaded(object sender, StoreListEventArgs e)
     {
-        if (e.State == TransactionLayerState.SUCCESS)
+        if (e.State == Network.RequestState.Success)
         {
             // gaSettings is read but not used below.
             var gaSettings = GA.SettingsGA;

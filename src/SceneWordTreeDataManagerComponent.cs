@@ -78,7 +78,7 @@ public class SceneWordTreeDataManagerComponent : MonoBehaviour
 			int labelLetterIndexInTileSet = 0;
 			// Colour indices cycle through the theme: with 3 colours, words get 0,1,2,0,1…
 			for(int colorIndexInTheme = 0; colorIndexInTheme < wordList.Count; ++colorIndexInTheme) {
-				WordComponent labelLetter = wordList[labelLetterIndexInTileSet];
+				WordComponent labelLetter = wordList[colorIndexInTheme];
 				labelLetter.wordColorIndexInTheme = labelLetterIndexInTileSet;
 				labelLetterIndexInTileSet = (labelLetterIndexInTileSet+1)%levelInformation.GetLevelInformation().tileColorSet.Length;
 			}

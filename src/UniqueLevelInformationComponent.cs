@@ -1,5 +1,3 @@
-using GamestateEngine;
-
 using UnityEngine;
 
 /// <summary>

@@ -1,12 +1,13 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using PlayerDataManager.API;
 
 namespace Data
 {
     public class ChapterData
     {
+        private static IDataTransformer DataManager { get { return global::PlayerDataManager.API.DataManager; } }
+
         public const int LEVEL_COUNT = 20;
 
         public LevelPackData LevelPack { get; private set; }

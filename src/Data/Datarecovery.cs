@@ -1,5 +1,3 @@
-using PlayerDataManager.API;
-
 namespace Data
 {
     /// <summary>

@@ -1,10 +1,11 @@
 using System.Text;
-using PlayerDataManager.API;
 
 namespace Data
 {
     public class LevelData
     {
+        private static IDataTransformer DataManager { get { return global::PlayerDataManager.API.DataManager; } }
+
         public ChapterData Chapter { get; private set; }
 
         public int LevelNumber { get; private set; }

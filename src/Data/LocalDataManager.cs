@@ -12,7 +12,11 @@ namespace Data
         private const string OWNED_POSTFIX = "_OWNED";
         private const string SKIPPED_POSTFIX = "_SKIPPED";
 
+        private const string MASTERY_POSTFIX = "_MASTERY_SEEN";
+
         private const string AUDIO_STATE_KEY = "AZ_AUDIO_STATE";
+        private const string SKIPS_KEY = "AZ_AVAILABLE_SKIPS";
+        private const string APP_RATING_KEY = "AZ_APP_RATING";
 
         private string ITEM_POSTFIX = "_ITEM";
 
@@ -93,6 +97,71 @@ namespace Data
             returnValue = uniqueID < currentUnlocked;
 
             return returnValue;
+        }
+
+        public int AvailableSkips
+        {
+            get
+            {
+                return PlayerPrefs.GetInt(SKIPS_KEY);
+            }
+            set
+            {
+                PlayerPrefs.SetInt(SKIPS_KEY, value);
+                PlayerPrefs.Save();
+            }
+        }
+
+        public bool LevelHasBeenSkipped(LevelData level)
+        {
+            return PlayerPrefs.GetInt(level.LevelSceneName + SKIPPED_POSTFIX) > 0;
+        }
+
+        public void SkipLevel(LevelData level)
+        {
+            PlayerPrefs.SetInt(level.LevelSceneName + SKIPPED_POSTFIX, 1);
+            PlayerPrefs.Save();
+        }
+
+        /// <summary>
+        /// The last pack (in file order) whose first level is unlocked; the first pack otherwise.
+        /// </summary>
+        public LevelPackData CurrentLevelPack()
+        {
+            LevelPackData current = null;
+            foreach (LevelPackData pack in PlayerDataManager.API.LevelPackManager.LevelPacks)
+            {
+                if (current == null || LevelIsUnlocked(pack.ChaptersInPack[0].LevelsInChapter[0]))
+                {
+                    current = pack;
+                }
+            }
+
+            return current;
+        }
+
+        public int CurrentAppRating
+        {
+            get
+            {
+                return PlayerPrefs.GetInt(APP_RATING_KEY);
+            }
+            set
+            {
+                PlayerPrefs.SetInt(APP_RATING_KEY, value);
+                PlayerPrefs.Save();
+            }
+        }
+
+        public void SetUserSawMasteryForChapter(int chapterName)
+        {
+            PlayerPrefs.SetInt(chapterName + MASTERY_POSTFIX, 1);
+            PlayerPrefs.Save();
+        }
+
+        public bool UserSawMasteryForChapter(int chapterName)
+        {
+            return PlayerPrefs.GetInt(chapterName + MASTERY_POSTFIX) > 0;
         }
 
         public AudioState CurrentAudioState

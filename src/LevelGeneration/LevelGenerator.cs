@@ -32,7 +32,7 @@ public static class LevelGenerator {
 	/// Every solution is gathered before sorting, so the limits bound the work. Solutions are
 	/// ranked by footprint, smallest first; an index past the end or below zero gives null.
 	/// </summary>
-	public static Assem GenerateSolutionFromWords(WordSet wordSet, int solutionIndex, int minWordLength, int maxSolutionWidth, int maxSolutionHeight, float quitAfterSeconds, int quitAfterSolutions, int minSolutionsToFind, int debugLevel) {
+	public static Assem GenerateSolutionFromWords(WordSet wordSet, int solutionIndex, int minWordLength, int maxSolutionWidth, int maxSolutionHeight, float quitAfterSeconds, int quitAfterSolutions = 0, int minSolutionsToFind = 1, int debugLevel = 0) {
 		DBG = debugLevel;
 		
 		System.Diagnostics.Stopwatch stopwatch = System.Diagnostics.Stopwatch.StartNew ();

@@ -65,7 +65,7 @@ namespace LevelGeneration
     /// </summary>
     public static IEnumerable<WordSet> GenerateSolvableWordSetsFromSentence(string sentence, int minWordLength, int maxSolutionWidth, 
 	                                          int maxSolutionHeight, int minNumWords, int maxNumWords, float quitAfterSeconds, 
-	                                          System.Diagnostics.Stopwatch stopwatch, int debugLevel)
+	                                          System.Diagnostics.Stopwatch stopwatch, int debugLevel = 0)
     {
 		DBG = debugLevel;
 		if (ContainsUnicodeCharacter(sentence))

@@ -1,11 +1,12 @@
 using UnityEngine;
-using PlayerDataManager.API;
 using Common.Debugging;
 
 namespace Purchases
 {
     public class PelriBexStore
     {
+        private static Data.IDataTransformer DataManager { get { return global::PlayerDataManager.API.DataManager; } }
+
         private static string PACK_POSTFIX = "_purchasepack";
         
         public bool PlayerOwnsProduct(string productID)

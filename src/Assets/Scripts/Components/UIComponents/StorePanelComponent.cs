@@ -44,7 +44,7 @@ namespace Assets.Scripts.Components.UIComponents
                             string businessEventName = "BUY:";
                             businessEventName += this.purchaseInfoID;
                             businessEventName += ":SELECTED";
-                            if (e.State == TransactionState.Purchased)
+                            if (e.State == Network.RequestState.Success)
                             {
                                 businessEventName += ":SUCCESS";
                             }
@@ -84,9 +84,9 @@ namespace Assets.Scripts.Components.UIComponents
             PelriBexEngine.Instance.AppStoreLayer.PurchaseComplete -= AppStoreLayer_PurchaseComplete;
             actionPending = false;
 
-            if (e.State == TransactionState.Purchased)
+            if (e.State == Network.RequestState.Success)
             {
-                // The panel hides only on Purchased; any other state re-enables buying through
+                // The panel hides only on Success; any other state re-enables buying through
                 // actionPending being false.
                 this.gameObject.SetActive(false);
                 Common.Debugging.DebugUtils.Log("Store purchase succeeded!");

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that can play its sound on request.
+/// </summary>
+public interface IPlaySound
+{
+	void PlaySound();
+}

@@ -1,0 +1,171 @@
+// Stand-in for the engine's Component, Behaviour and MonoBehaviour (UnityEngine), not the engine:
+// a component's link to its object and the script services (coroutines, Invoke) that the frame loop
+// in EngineHost runs; also Coroutine and the yield instructions WaitForSeconds, WaitForEndOfFrame.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject owner;
+		internal bool awoken, started;
+
+		public GameObject gameObject { get { return owner; } }
+		public Transform transform { get { return owner.transform; } }
+		public Collider collider { get { return owner.collider; } }
+		public Rigidbody rigidbody { get { return owner.rigidbody; } }
+		public Animation animation { get { return owner.animation; } }
+		public AudioSource audio { get { return owner.audio; } }
+		public Renderer renderer { get { return owner.renderer; } }
+		public Camera camera { get { return owner.camera; } }
+
+		public override string name
+		{
+			get { return owner.name; }
+			set { owner.name = value; }
+		}
+
+		public string tag
+		{
+			get { return owner.tag; }
+			set { owner.tag = value; }
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return owner.CompareTag(tag);
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return owner.GetComponent(type);
+		}
+
+		public T GetComponent<T>() where T : Component
+		{
+			return owner.GetComponent<T>();
+		}
+
+		public T[] GetComponents<T>() where T : Component
+		{
+			return owner.GetComponents<T>();
+		}
+
+		public T GetComponentInChildren<T>() where T : Component
+		{
+			return owner.GetComponentInChildren<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
+		{
+			return owner.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			owner.SendMessage(methodName, null, options);
+		}
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			owner.SendMessage(methodName, value, options);
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool isEnabled = true;
+
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set
+			{
+				if (isEnabled != value)
+				{
+					isEnabled = value;
+					if (awoken && !destroyed && owner.activeInHierarchy)
+					{
+						EngineHost.Send(this, value ? "OnEnable" : "OnDisable", null);
+					}
+				}
+			}
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+
+		/// Runs the routine up to its first yield now; the frame loop resumes it.
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return EngineHost.StartCoroutine(this, routine, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			IEnumerator routine = EngineHost.Call(this, methodName, value) as IEnumerator;
+			return routine == null ? null : EngineHost.StartCoroutine(this, routine, methodName);
+		}
+
+		/// Stops the coroutines started by this name (StartCoroutine(string)).
+		public void StopCoroutine(string methodName)
+		{
+			EngineHost.StopCoroutines(this, methodName);
+		}
+
+		public void StopAllCoroutines()
+		{
+			EngineHost.StopCoroutines(this, null);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			EngineHost.AddInvoke(this, methodName, time);
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			EngineHost.CancelInvokes(this, methodName);
+		}
+
+		public void CancelInvoke()
+		{
+			EngineHost.CancelInvokes(this, null);
+		}
+	}
+
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal string methodName;
+		internal bool done, endOfFrame;
+		internal int resumeFrame;
+		internal float wakeTime;
+		internal Coroutine waitFor;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+}
