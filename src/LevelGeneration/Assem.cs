@@ -285,7 +285,7 @@ namespace LevelGeneration {
                 // The first word is placed horizontally, shifted so that its crossing letter sits
                 // at x = 0. The Delta needs this word in wordsToPlace before the second word is
                 // tried.
-                AddWordIfPossible(inter.GetFirstWord(), new KeyValuePair<Int32, Int32>(-inter.GetFirstLetterPosition(), 0), false, workingDelta, true);
+                workingDelta.isFailure = !AddWordIfPossible(inter.GetFirstWord(), new KeyValuePair<Int32, Int32>(-inter.GetFirstLetterPosition(), 0), false, workingDelta, true);
                 if (workingDelta.isFailure) { return workingDelta; }
                 hasFirstWord = true;
             } else {

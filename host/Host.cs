@@ -1,0 +1,379 @@
+// The start: does the engine's part for the game code (creates the engine object, loads scenes through
+// Scenes, advances frames) and turns command lines into what the engine would deliver. Input reaches
+// the game inside a frame, through FrameHook, as the toolkit's input manager would deliver it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace PelriBex.Host
+{
+	/// A host command: `[HostCommand("name", "usage")] static void X(string args)` in any host class.
+	/// Settings run without starting the engine; any other command starts it first.
+	[AttributeUsage(AttributeTargets.Method)]
+	public class HostCommandAttribute : Attribute
+	{
+		public readonly string Name, Usage;
+		public bool Setting;
+
+		public HostCommandAttribute(string name, string usage)
+		{
+			Name = name;
+			Usage = usage;
+		}
+	}
+
+	/// Runs the host's frame work at the top of each frame's Update: queued input, then the console.
+	public class FrameHook : MonoBehaviour
+	{
+		private void Update()
+		{
+			Host.RunFrameActions();
+			CUDLR.Console.Update();
+		}
+	}
+
+	public static partial class Host
+	{
+		public const float FrameSeconds = 1f / 30f;
+		private static readonly Queue<Action> frameActions = new Queue<Action>();
+		private static Dictionary<string, KeyValuePair<HostCommandAttribute, MethodInfo>> commands;
+		private static bool quit;
+
+		public static bool Started { get; private set; }
+
+		/// Starts the engine as the player would: settings first, then the engine object from the
+		/// ZenEngine prefab, then the first scene, then a few frames so Awake/Start/Update run.
+		public static void Start(string dataDir = null)
+		{
+			if (dataDir != null)
+			{
+				Application.persistentDataPath = Path.GetFullPath(dataDir);
+			}
+			Started = true;
+			quit = false;
+			frameActions.Clear();
+			EngineHost.SceneLoader = Scenes.Load;
+			GameObject hooks = new GameObject("HostFrameHook");
+			hooks.AddComponent<FrameHook>();
+			Object.DontDestroyOnLoad(hooks);
+			Print("[host] data " + Application.persistentDataPath + ", platform " + Application.platform);
+			ZenEngine engine = ZenEngine.Instance;
+			Scenes.SetBuildOrder();
+			Application.LoadLevel(0);
+			Step(3);
+		}
+
+		/// Wipes the engine (objects, time, settings, PlayerPrefs cache, log) so the next command starts afresh.
+		public static void Reset()
+		{
+			EngineHost.Reset();
+			Started = false;
+			frameActions.Clear();
+			Scenes.Phrases.Clear();
+			lastShownLog = 0;
+		}
+
+		/// Runs the commands and returns what was printed meanwhile (game log and reports).
+		public static string Run(params string[] lines)
+		{
+			TextWriter old = Console.Out;
+			StringWriter captured = new StringWriter();
+			Console.SetOut(captured);
+			try
+			{
+				quit = false;
+				foreach (string line in lines)
+				{
+					if (!Execute(line))
+					{
+						break;
+					}
+				}
+			}
+			finally
+			{
+				Console.SetOut(old);
+			}
+			return captured.ToString();
+		}
+
+		/// One command line; false after `quit`.
+		public static bool Execute(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#") || quit)
+			{
+				return !quit;
+			}
+			int space = line.IndexOf(' ');
+			string name = (space < 0 ? line : line.Substring(0, space)).ToLowerInvariant();
+			string args = space < 0 ? "" : line.Substring(space + 1).Trim();
+			Print("> " + line);
+			KeyValuePair<HostCommandAttribute, MethodInfo> command;
+			if (!Commands().TryGetValue(name, out command))
+			{
+				Print("[host] unknown command '" + name + "' (try help)");
+				return true;
+			}
+			if (!command.Key.Setting && !Started)
+			{
+				Start();
+			}
+			try
+			{
+				command.Value.Invoke(null, new object[] { args });
+			}
+			catch (TargetInvocationException e)
+			{
+				Print("[host] " + name + " failed: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+			}
+			return !quit;
+		}
+
+		/// Advances the given number of frames.
+		public static void Step(int frames = 1)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				EngineHost.Step(FrameSeconds);
+			}
+		}
+
+		/// Work done inside the next frame, before the scene's own Update.
+		public static void InFrame(Action action)
+		{
+			frameActions.Enqueue(action);
+		}
+
+		internal static void RunFrameActions()
+		{
+			while (frameActions.Count > 0)
+			{
+				frameActions.Dequeue()();
+			}
+		}
+
+		public static void Print(string text)
+		{
+			Console.WriteLine(text);
+		}
+
+		private static Dictionary<string, KeyValuePair<HostCommandAttribute, MethodInfo>> Commands()
+		{
+			if (commands == null)
+			{
+				commands = new Dictionary<string, KeyValuePair<HostCommandAttribute, MethodInfo>>();
+				foreach (Type type in typeof(Host).Assembly.GetTypes())
+				{
+					foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						HostCommandAttribute a = method.GetCustomAttribute<HostCommandAttribute>();
+						if (a != null)
+						{
+							commands[a.Name] = new KeyValuePair<HostCommandAttribute, MethodInfo>(a, method);
+						}
+					}
+				}
+			}
+			return commands;
+		}
+
+		// Settings
+
+		[HostCommand("platform", "platform [NAME]: the player platform (WindowsPlayer, Android, IPhonePlayer...), set before the engine starts", Setting = true)]
+		private static void PlatformCommand(string args)
+		{
+			if (args.Length > 0)
+			{
+				Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args, true);
+				if (Started)
+				{
+					Print("[host] the engine has started already; the store layer was picked for " + Application.platform);
+				}
+			}
+			Print("platform " + Application.platform);
+		}
+
+		[HostCommand("data", "data [DIR]: the folder of saved data (PlayerPrefs), set before the engine starts", Setting = true)]
+		private static void DataCommand(string args)
+		{
+			if (args.Length > 0)
+			{
+				if (Started)
+				{
+					Print("[host] the engine has started already; data stays in " + Application.persistentDataPath);
+					return;
+				}
+				Application.persistentDataPath = Path.GetFullPath(args);
+			}
+			Print("data " + Application.persistentDataPath);
+		}
+
+		[HostCommand("help", "help: this list", Setting = true)]
+		private static void HelpCommand(string args)
+		{
+			foreach (KeyValuePair<HostCommandAttribute, MethodInfo> c in Commands().Values.OrderBy(c => c.Key.Name))
+			{
+				Print("  " + c.Key.Usage);
+			}
+		}
+
+		[HostCommand("quit", "quit: stop reading commands", Setting = true)]
+		private static void QuitCommand(string args)
+		{
+			quit = true;
+		}
+
+		// Play
+
+		[HostCommand("scene", "scene NAME: load a scene (Application.LoadLevel)")]
+		private static void SceneCommand(string args)
+		{
+			InFrame(() => Application.LoadLevel(args));
+			Step(3);
+		}
+
+		[HostCommand("wait", "wait SECONDS: let frames pass")]
+		private static void WaitCommand(string args)
+		{
+			Step(Math.Max(1, (int)Math.Ceiling(float.Parse(args, System.Globalization.CultureInfo.InvariantCulture) / FrameSeconds - 0.001)));
+		}
+
+		[HostCommand("console", "console LINE: a debug-console line (CUDLR), e.g. console help")]
+		private static void ConsoleCommand(string args)
+		{
+			CUDLR.Console.Run(args);
+			Step(3);
+		}
+
+		[HostCommand("scroll", "scroll AMOUNT: the mouse scroll wheel for one frame")]
+		private static void ScrollCommand(string args)
+		{
+			Input.SetAxis("Mouse ScrollWheel", float.Parse(args, System.Globalization.CultureInfo.InvariantCulture));
+			Step(1);
+		}
+
+		[HostCommand("tap", "tap [OBJECT]: press and release on an object's tk2dUIItem (name, path or word); no object: the screen centre")]
+		private static void TapCommand(string args)
+		{
+			if (args.Length == 0)
+			{
+				Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+				Input.SetMouse(centre, true);
+				Step(1);
+				Input.SetMouse(centre, false);
+				Step(3);
+				return;
+			}
+			GameObject target = FindTarget(args);
+			tk2dUIItem item = target == null ? null : FindItem(target);
+			if (item == null)
+			{
+				Print("[host] tap: no tk2dUIItem on '" + args + "'");
+				return;
+			}
+			Vector3 screen = ScreenPoint(target.transform.position);
+			Input.SetMouse(screen, true);
+			InFrame(() => item.SimulateDown());
+			Step(1);
+			Input.SetMouse(screen, false);
+			InFrame(() => item.SimulateUpAndClick());
+			Step(3);
+		}
+
+		[HostCommand("drag", "drag WORD DX DY: press on a word, move its tree by (DX, DY) world units over a few frames, release")]
+		private static void DragCommand(string args)
+		{
+			string[] parts = args.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			WordComponent word = parts.Length == 3 ? FindWord(parts[0]) : null;
+			if (word == null)
+			{
+				Print("[host] drag: " + (parts.Length == 3 ? "no word '" + parts[0] + "'" : "usage drag WORD DX DY"));
+				return;
+			}
+			Vector3 delta = new Vector3(ParseFloat(parts[1]), ParseFloat(parts[2]), 0);
+			const int moves = 6;
+			tk2dUIItem item = word.linkedUiItem;
+			Vector3 start = ScreenPoint(word.transform.position), end = ScreenPoint(word.transform.position + delta);
+			Input.SetMouse(start, true);
+			InFrame(() => item.SimulateDown());
+			Step(1);
+			tk2dUIDragItem dragItem = word.linkedWordTree.linkedDraggableComponent;
+			for (int i = 1; i <= moves; i++)
+			{
+				Input.SetMouse(Vector3.Lerp(start, end, i / (float)moves), true);
+				InFrame(() => dragItem.DragBy(delta / moves));
+				Step(1);
+			}
+			Input.SetMouse(end, false);
+			InFrame(() => item.SimulateUpAndClick());
+			Step(4);
+		}
+
+		private static float ParseFloat(string s)
+		{
+			return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		private static Vector3 ScreenPoint(Vector3 world)
+		{
+			Camera camera = Camera.main;
+			return camera == null ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0) : camera.WorldToScreenPoint(world);
+		}
+
+		/// A word of the scene by its text ("WORD", or "WORD:2" for the second one), else an active
+		/// object by path or name (any case).
+		public static GameObject FindTarget(string name)
+		{
+			WordComponent word = FindWord(name);
+			if (word != null)
+			{
+				return word.gameObject;
+			}
+			GameObject found = GameObject.Find(name);
+			if (found != null)
+			{
+				return found;
+			}
+			foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
+			{
+				if (string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					return t.gameObject;
+				}
+			}
+			return null;
+		}
+
+		public static WordComponent FindWord(string name)
+		{
+			int index = 1, colon = name.LastIndexOf(':');
+			if (colon > 0 && int.TryParse(name.Substring(colon + 1), out index))
+			{
+				name = name.Substring(0, colon);
+			}
+			foreach (WordComponent w in Object.FindObjectsOfType(typeof(WordComponent)))
+			{
+				if (w.CompareTag(WordComponent.WORD_TAG) && string.Equals(w.wordString, name, StringComparison.OrdinalIgnoreCase) && --index == 0)
+				{
+					return w;
+				}
+			}
+			return null;
+		}
+
+		private static tk2dUIItem FindItem(GameObject target)
+		{
+			tk2dUIItem item = target.GetComponent<tk2dUIItem>() ?? target.GetComponentInChildren<tk2dUIItem>();
+			for (Transform t = target.transform.parent; item == null && t != null; t = t.parent)
+			{
+				item = t.GetComponent<tk2dUIItem>();
+			}
+			return item;
+		}
+	}
+}

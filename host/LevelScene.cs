@@ -1,0 +1,198 @@
+// The level scenes Level-C-L: the scene's managers, camera, lights, theme and buttons, linked as the
+// level scene holds them; the level's words come from the phrase given for it (`phrase C-L TEXT`),
+// laid out as the friend-puzzle level does (Fasebook): a solvable word set (WordSetGenerator), its
+// crossword (LevelGenerator), SolutionDisplayer.ShowSolution with the phrase as the closing passage,
+// BoundingShape around the solved words, SolutionDisplayer.UnsolveSolution, then
+// LevelProgressManager.InitializeNewLevelData and the transition in.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using LevelGeneration;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+namespace PelriBex.Host
+{
+	public static partial class Scenes
+	{
+		public const string ChapterComplete = "ChapterCompleteScreen";
+		public const string FreeLevelsAwarded = "FreeLevelsAwardedScreen";
+
+		/// Level phrases by "C-L" (chapter number - level number).
+		public static readonly Dictionary<string, string> Phrases = new Dictionary<string, string>();
+
+		// Fasebook's level generation values.
+		private const int MinWordLength = 2, MaxSolutionWidth = 12, MaxSolutionHeight = 12, MinWords = 2, MaxWords = 5;
+		private const int WordSetsToTest = 100, BorderBuffer = 1, BorderBlockingSize = 30;
+		private const float SearchSeconds = 2f;
+
+		[HostCommand("phrase", "phrase C-L TEXT: the phrase of level scene Level-C-L (its words and closing passage)", Setting = true)]
+		private static void PhraseCommand(string args)
+		{
+			int space = args.IndexOf(' ');
+			if (space < 0)
+			{
+				Host.Print("[host] usage: phrase C-L TEXT");
+				return;
+			}
+			Phrases[args.Substring(0, space)] = args.Substring(space + 1).Trim();
+		}
+
+		[Scene("Level-*")]
+		private static void Level(string name)
+		{
+			GameObject managerObject = Root("SceneManager");
+			SceneManagerComponent manager = Add<SceneManagerComponent>(managerObject);
+
+			Camera camera = MainCamera(12);
+			tk2dCamera zoomCamera = Add<tk2dCamera>(camera.gameObject);
+			Add<AutoZoomCameraComponent>(camera.gameObject, z =>
+			{
+				z.linkedCamera = zoomCamera;
+				z.linkedSceneManagerComponent = manager;
+			});
+			Add<PinchZoomCameraComponent>(camera.gameObject, z => z.selectedCamera = zoomCamera);
+			Add<tk2dUIManager>(Root("tk2dUIManager"));
+			foreach (string light in new string[] { "Light_Ambient", "Light_Intro", "Light_Persistent" })
+			{
+				Add<Light>(Root(light));
+			}
+
+			GameObject wordLayer = Root("WordLayer");
+			manager.linkedSceneWordTreeDataManagerComponent = Add<SceneWordTreeDataManagerComponent>(Root("SceneWordTreeDataManager"), d =>
+			{
+				d.linkedSceneManagerComponent = manager;
+				d.linkedWordLayer = wordLayer;
+				d.wordTreePrefab = (GameObject)Resources.Load("WordTree");
+			});
+			Add<WordLayerComponent>(wordLayer, w => w.linkedSceneWordTreeDataManagerComponent = manager.linkedSceneWordTreeDataManagerComponent);
+
+			GameObject progress = Root("LevelProgressManager", "LevelProgressManager");
+			Add<AudioSource>(progress, a => a.clip = Sound("LevelComplete"));
+			manager.linkedLevelProgressManager = Add<LevelProgressManager>(progress, p => p.linkedSceneManagerComponent = manager);
+
+			GameObject bounds = Root("BoundingConditionsManager");
+			Add<AudioSource>(bounds, a => a.clip = Sound("WordsInBounds"));
+			manager.linkedBoundingConditionsManager = Add<BoundingConditionsManager>(bounds, b =>
+			{
+				b.wordNotInBoundsAnimation = Clip("WordNotInBounds", 0.5f);
+				b.linkedScenedManagerComponent = manager;
+			});
+
+			GameObject pause = Root("PauseButton");
+			pause.transform.position = new Vector3(-19, 10, -50);
+			Add<tk2dSprite>(pause, s => s.spriteName = "PauseButton");
+			GameObject overlay = Root("Overlay");
+			GameObject watermark = Child(overlay, "ScreenshotWatermark", 0, -10, -50);
+			watermark.tag = PelriBexEngine.SCREENSHOT_WATERMARK_TAG;
+			Add<tk2dSprite>(watermark, s => s.spriteName = "ScreenshotWatermark");
+			watermark.SetActive(false);
+
+			GameObject ending = Root("EndingWordAnimator");
+			Animation endingAnimations = Add<Animation>(ending, a => a.clips.AddRange(new AnimationClip[] { Clip("LevelTransitionIn", 1f), Clip("LevelTransitionOut", 1f) }));
+			Add<AudioSource>(ending, a => a.clip = Sound("PassageRevealed"));
+			GameObject passageBackground = Child(ending, "FinalPassageBackground", 0, 0, 10);
+			Add<tk2dSprite>(passageBackground, s => s.spriteName = "FinalPassageBackground");
+			Animation passageAnimation = Add<Animation>(passageBackground, a => a.clip = Clip("FinalPassageBackgroundIn", 1f));
+			manager.linkedEndingWordAnimator = Add<EndingWordAnimator>(ending, e =>
+			{
+				e.linkedSceneManagerComponent = manager;
+				e.animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
+				e.genericLevelWordTransitionIn = Clip("LevelTransitionIn", 1f);
+				e.genericLevelWordTransitionOut = Clip("LevelTransitionOut", 1f);
+				e.nonDraggableWordAnimateIn = Clip("NonDraggableWordAnimateIn", 0.5f);
+				e.finalPassageBackgroundAnimationComponent = passageAnimation;
+				e.linkedAnimationComponentWithEndingAnimations = endingAnimations;
+				e.chapterCompleteScreenName = ChapterComplete;
+				e.freeLevelsCompleteScreenName = FreeLevelsAwarded;
+				e.linkedPauseButton = pause;
+				e.linkedImageWatermark = watermark;
+			});
+
+			// The share button, kept in the top right corner of the view whatever the zoom.
+			GameObject share = Root("ShareButton");
+			share.transform.position = new Vector3(18, 9, -50);
+			Button(share, ending, "PostScreenshotToFacebook", 3, 3);
+			Add<CyclePostScreenshotToFacebookButtonComponent>(share, c =>
+			{
+				c.postScreenshotToFacebookDefaultGameObject = Child(share, "Default");
+				c.postScreenshotToFacebookWorkingGameObject = Child(share, "Sending");
+				c.postScreenshotToFacebookDoneGameObject = Child(share, "Done");
+			});
+			Add<UneffectedByCameraPosition>(share, u => u.linkedCameraToTrack = zoomCamera);
+
+			GameObject levelInformation = Root("UniqueLevelInformation");
+			AudioSource music = Add<AudioSource>(Child(levelInformation, "BackgroundMusic"), a => a.loop = true);
+			Add<UniqueLevelInformationComponent>(levelInformation, u =>
+			{
+				u.linkedSceneManagerComponent = manager;
+				u.levelThemeInformationPrefab = (GameObject)Resources.Load("LevelTheme");
+				u.backgroundMusicComponent = music;
+				u.backgroundMusicClip = Sound("LevelMusic", 120);
+			});
+
+			string key = name.Substring("Level-".Length), phrase;
+			if (!Phrases.TryGetValue(key, out phrase) || phrase.Length == 0)
+			{
+				Host.Print("[host] " + name + " has no phrase (phrase " + key + " TEXT); the level is empty");
+				return;
+			}
+			AfterWake(() => LayOutLevel(manager, phrase));
+		}
+
+		/// What Fasebook.CreateLevelFromString does with a status, here with the level's phrase.
+		private static void LayOutLevel(SceneManagerComponent manager, string phrase)
+		{
+			Assem assem = null;
+			try
+			{
+				Stopwatch stopwatch = Stopwatch.StartNew();
+				WordSet best = BestSolvableWordSet(phrase, stopwatch);
+				if (best != null && best.Count >= MinWords)
+				{
+					float secondsLeft = SearchSeconds - stopwatch.ElapsedMilliseconds / 1000f;
+					assem = LevelGenerator.GenerateSolutionFromWords(best, 0, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, Math.Max(0, secondsLeft));
+				}
+			}
+			catch (LevelGenerationException e)
+			{
+				Debug.Log("[host] level generation: " + e.Message);
+			}
+			if (assem == null)
+			{
+				Host.Print("[host] no level can be laid out from \"" + phrase + "\"; the level is empty");
+				return;
+			}
+			SolutionDisplayer.ShowSolution(assem, 0, false, false, phrase, null, null);
+			Host.Print("[host] solved layout (first letter's tile): " + string.Join(", ", SolutionDisplayer.GetAllWordComponents(null).Select(w =>
+				w.wordString + (w.wordOrientation == WordComponent.WordOrientation.VERTICAL ? " vertical" : " horizontal") + " at " + Tile(w.GetLetterTileComponents()[0].transform.position))));
+			BoundingShape.GenerateGrid(null, true, BorderBuffer, false, 1, BorderBlockingSize);
+			SolutionDisplayer.UnsolveSolution(null);
+			manager.linkedLevelProgressManager.InitializeNewLevelData();
+			manager.linkedEndingWordAnimator.PlayTransitionIn();
+		}
+
+		public static string Tile(Vector3 p)
+		{
+			return "(" + Math.Floor(p.x / SolutionDisplayer.LETTER_SIZE) + "," + Math.Floor(-p.y / SolutionDisplayer.LETTER_SIZE) + ")";
+		}
+
+		// Fasebook.GetBestSolvableWordSet: the best of the first sets found within a quarter of the time.
+		private static WordSet BestSolvableWordSet(string phrase, Stopwatch stopwatch)
+		{
+			float seconds = SearchSeconds / 4f;
+			List<WordSet> bids = new List<WordSet>();
+			foreach (WordSet set in WordSetGenerator.GenerateSolvableWordSetsFromSentence(phrase, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, MinWords, MaxWords, seconds, stopwatch))
+			{
+				bids.Add(set);
+				if (bids.Count >= WordSetsToTest || stopwatch.ElapsedMilliseconds / 1000f >= seconds)
+				{
+					break;
+				}
+			}
+			bids.Sort((x, y) => y.Quality().CompareTo(x.Quality()));
+			return bids.Count == 0 ? null : bids[0];
+		}
+	}
+}

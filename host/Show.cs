@@ -1,0 +1,194 @@
+// `show`: what a run can read of the game's state: the scene, the level (state, trees, words and
+// letters with their positions), the camera, the saved progress of every pack, chapter and level, store
+// ownership, and the engine log since the last show.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Data;
+using Purchases;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace PelriBex.Host
+{
+	public static partial class Host
+	{
+		private static int lastShownLog;
+
+		[HostCommand("show", "show: scene, level, words and trees, camera, saved progress, store, log since the last show")]
+		private static void ShowCommand(string args)
+		{
+			Print(Report());
+		}
+
+		public static string Report()
+		{
+			StringBuilder s = new StringBuilder();
+			s.AppendLine("== scene " + Application.loadedLevelName + " (#" + Application.loadedLevel + "), frame " + Time.frameCount + ", time " + F(Time.time) + " s");
+			LevelProgressManager level = Object.FindObjectOfType(typeof(LevelProgressManager)) as LevelProgressManager;
+			BoundingConditionsManager bounds = Object.FindObjectOfType(typeof(BoundingConditionsManager)) as BoundingConditionsManager;
+			LevelData current = PlayerDataManager.API == null ? null : PlayerDataManager.API.CurrentSessionData.CurrentlyLoadedLevel;
+			s.AppendLine("session level: " + (current == null ? "none" : current.LevelSceneName));
+			if (level != null)
+			{
+				s.AppendLine("level: " + level.CurrentLevelState + (bounds == null ? "" : ", words in bounds: " + YesNo(bounds.AreWordsInBounds())));
+			}
+			ShowWords(s);
+			Camera camera = Camera.main;
+			if (camera != null)
+			{
+				tk2dCamera zoom = camera.GetComponent<tk2dCamera>();
+				s.AppendLine("camera: at " + V(camera.transform.position) + ", size " + F(camera.orthographicSize) + (zoom == null ? "" : ", zoom " + F(zoom.ZoomFactor)));
+			}
+			if (PlayerDataManager.API != null && PelriBexEngine.Instance != null)
+			{
+				ShowProgress(s);
+			}
+			s.AppendLine("platform " + Application.platform + ", run in background " + YesNo(Application.runInBackground));
+			List<string> log = EngineHost.Log;
+			lastShownLog = Math.Min(lastShownLog, log.Count);
+			s.AppendLine("log since the last show (" + (log.Count - lastShownLog) + " lines):");
+			for (; lastShownLog < log.Count; lastShownLog++)
+			{
+				s.AppendLine("  " + log[lastShownLog]);
+			}
+			return s.ToString().TrimEnd();
+		}
+
+		private static void ShowWords(StringBuilder s)
+		{
+			HashSet<WordComponent> shown = new HashSet<WordComponent>();
+			GameObject[] trees = GameObject.FindGameObjectsWithTag("Tree");
+			if (trees.Length > 0)
+			{
+				s.AppendLine("trees: " + trees.Length);
+			}
+			foreach (GameObject tree in trees)
+			{
+				WordTreeComponent t = tree.GetComponent<WordTreeComponent>();
+				s.AppendLine("  tree at " + V(tree.transform.position) + ", colour " + C(t.linkedWordTreeRecolorComponent.TreeColor) + (t.IsBeingDragged ? ", dragged" : "") + ":");
+				foreach (WordComponent w in t.GetAllWordsInTree())
+				{
+					s.AppendLine("    " + Word(w));
+					shown.Add(w);
+				}
+			}
+			foreach (GameObject go in GameObject.FindGameObjectsWithTag(WordComponent.WORD_TAG))
+			{
+				WordComponent w = go.GetComponent<WordComponent>();
+				if (w != null && !shown.Contains(w))
+				{
+					s.AppendLine("  word outside a tree: " + Word(w));
+				}
+			}
+			ShowBoundsMap(s);
+			GameObject[] passage = GameObject.FindGameObjectsWithTag(LevelGeneration.SolutionDisplayer.FINAL_PHRASE_WORD_TAG);
+			if (passage.Length > 0)
+			{
+				s.AppendLine("closing passage shown: " + string.Join(" ", passage.Select(p => p.GetComponent<WordComponent>().wordString)));
+			}
+		}
+
+		/// The outline of the bounds (drawn blocking tiles '#') and the letters on it, in tiles of
+		/// SolutionDisplayer.LETTER_SIZE: tile (x, y) is centred on ((x + 0.5) * size, -(y + 0.5) * size).
+		private static void ShowBoundsMap(StringBuilder s)
+		{
+			GameObject shape = GameObject.Find(LevelGeneration.BoundingShape.BOUNDING_SHAPE_GAMEOBJECT_NAME);
+			if (shape == null)
+			{
+				return;
+			}
+			float size = LevelGeneration.SolutionDisplayer.LETTER_SIZE;
+			Func<Vector3, KeyValuePair<int, int>> tile = p => new KeyValuePair<int, int>((int)Math.Floor(p.x / size), (int)Math.Floor(-p.y / size));
+			Dictionary<KeyValuePair<int, int>, char> cells = new Dictionary<KeyValuePair<int, int>, char>();
+			foreach (Transform block in shape.transform)
+			{
+				if (block.GetComponent<tk2dSprite>() != null)
+				{
+					cells[tile(block.position)] = '#';
+				}
+			}
+			if (cells.Count == 0)
+			{
+				return;
+			}
+			int left = cells.Keys.Min(k => k.Key), right = cells.Keys.Max(k => k.Key), top = cells.Keys.Min(k => k.Value), bottom = cells.Keys.Max(k => k.Value);
+			foreach (LetterComponent letter in Object.FindObjectsOfType(typeof(LetterComponent)))
+			{
+				if (letter.linkedWordComponent != null && letter.linkedWordComponent.CompareTag(WordComponent.WORD_TAG))
+				{
+					KeyValuePair<int, int> at = tile(letter.transform.position);
+					char had;
+					cells[at] = cells.TryGetValue(at, out had) && had != '#' && had != letter.letterCharacter[0] ? '*' : letter.letterCharacter[0];
+				}
+			}
+			s.AppendLine("bounds: tiles " + left + ".." + right + " x " + top + ".." + bottom + " ('#' outline, '*' letters on one tile; tile (x,y) centre = ((x+0.5)*" + F(size) + ", -(y+0.5)*" + F(size) + "))");
+			for (int y = top; y <= bottom; y++)
+			{
+				StringBuilder row = new StringBuilder("  " + y.ToString().PadLeft(3) + " ");
+				for (int x = left; x <= right; x++)
+				{
+					char c;
+					row.Append(cells.TryGetValue(new KeyValuePair<int, int>(x, y), out c) ? c : '.');
+				}
+				s.AppendLine(row.ToString());
+			}
+		}
+
+		private static string Word(WordComponent w)
+		{
+			string letters = string.Join(" ", w.GetLetterTileComponents().Select(l => l.letterCharacter + V(l.transform.position)));
+			return w.wordString + " " + (w.wordOrientation == WordComponent.WordOrientation.HORIZONTAL ? "horizontal" : "vertical")
+				+ " at " + V(w.transform.position) + ", letters " + letters + (w.IsWordInBounds() ? "" : ", out of bounds");
+		}
+
+		private static void ShowProgress(StringBuilder s)
+		{
+			PelriBexStore store = PelriBexEngine.Instance.GameStore;
+			s.AppendLine("progress (C completed, U unlocked, L locked, $ not owned):");
+			foreach (LevelPackData pack in PlayerDataManager.API.LevelPackManager.LevelPacks)
+			{
+				s.AppendLine("  pack " + pack.ID + " \"" + pack.Name + "\": owned " + YesNo(pack.Owned) + ", fully owned " + YesNo(pack.FullyOwned) + ", bought " + YesNo(store.PlayerOwnsProduct(pack)));
+				foreach (ChapterData chapter in pack.ChaptersInPack)
+				{
+					string levels = new string(chapter.LevelsInChapter.Select(l => l.Completed ? 'C' : !l.Owned ? '$' : l.Unlocked ? 'U' : 'L').ToArray());
+					s.AppendLine("    chapter " + chapter.ChapterNumber + ": " + levels + (chapter.Owned ? " owned" : "") + (chapter.Unlocked ? " unlocked" : ""));
+				}
+			}
+			// The store layer is the engine's own (internal); the report reads its product list.
+			ITransactionLayer layer = typeof(ZenEngine).GetProperty("AppStoreLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PelriBexEngine.Instance) as ITransactionLayer;
+			if (layer != null)
+			{
+				IEnumerable<string> products = (layer.ProductIDs ?? new string[0]).Select(id =>
+				{
+					IPurchaseInfo info = layer.GetPurchaseInfo(id);
+					return id + (info == null ? "" : " " + info.price) + (store.PlayerOwnsProduct(id) ? " owned" : " not owned");
+				});
+				s.AppendLine("store " + layer.GetType().Name + ": " + string.Join(", ", products));
+			}
+		}
+
+		private static string YesNo(bool b)
+		{
+			return b ? "yes" : "no";
+		}
+
+		private static string F(float f)
+		{
+			return f.ToString("0.##", CultureInfo.InvariantCulture);
+		}
+
+		private static string V(Vector3 v)
+		{
+			return "(" + F(v.x) + "," + F(v.y) + ")";
+		}
+
+		private static string C(Color c)
+		{
+			return "(" + F(c.r) + "," + F(c.g) + "," + F(c.b) + ")";
+		}
+	}
+}
