@@ -257,7 +257,24 @@ namespace PelriBex.Host
 			Step(1);
 		}
 
-		[HostCommand("tap", "tap [OBJECT]: press and release on an object's tk2dUIItem (name, path or word); no object: the screen centre")]
+		[HostCommand("pinch", "pinch PIXELS: two fingers spread apart (positive) or pinched together (negative) by PIXELS over a few frames")]
+		private static void PinchCommand(string args)
+		{
+			const int moves = 4;
+			float step = ParseFloat(args) / moves / 2;
+			Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f), apart = new Vector2(100, 0);
+			for (int i = 0; i <= moves; i++)
+			{
+				Vector2 offset = apart + new Vector2(step * i, 0), delta = new Vector2(i == 0 ? 0 : step, 0);
+				Input.SetTouches(new Touch(0, centre + offset, delta, i == 0 ? TouchPhase.Began : TouchPhase.Moved),
+					new Touch(1, centre - offset, -delta, i == 0 ? TouchPhase.Began : TouchPhase.Moved));
+				Step(1);
+			}
+			Input.SetTouches(new Touch(0, centre + apart, Vector2.zero, TouchPhase.Ended), new Touch(1, centre - apart, Vector2.zero, TouchPhase.Ended));
+			Step(1);
+		}
+
+		[HostCommand("tap", "tap [OBJECT]: press and release on an object's tk2dUIItem (a word, or a name or path, NAME:2 for the second); none: the screen centre")]
 		private static void TapCommand(string args)
 		{
 			if (args.Length == 0)
@@ -325,8 +342,8 @@ namespace PelriBex.Host
 			return camera == null ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0) : camera.WorldToScreenPoint(world);
 		}
 
-		/// A word of the scene by its text ("WORD", or "WORD:2" for the second one), else an active
-		/// object by path or name (any case).
+		/// A word of the scene by its text ("WORD"), else an active object whose path ends with the given
+		/// path (names compared in any case, a clone's "(Clone)" left out); "NAME:2" takes the second match.
 		public static GameObject FindTarget(string name)
 		{
 			WordComponent word = FindWord(name);
@@ -334,14 +351,15 @@ namespace PelriBex.Host
 			{
 				return word.gameObject;
 			}
-			GameObject found = GameObject.Find(name);
-			if (found != null)
-			{
-				return found;
-			}
+			int index = Nth(ref name);
 			foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
 			{
-				if (string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase))
+				string path = "";
+				for (Transform p = t; p != null; p = p.parent)
+				{
+					path = "/" + p.name.Replace("(Clone)", "") + path;
+				}
+				if (path.EndsWith("/" + name, StringComparison.OrdinalIgnoreCase) && --index == 0)
 				{
 					return t.gameObject;
 				}
@@ -351,11 +369,7 @@ namespace PelriBex.Host
 
 		public static WordComponent FindWord(string name)
 		{
-			int index = 1, colon = name.LastIndexOf(':');
-			if (colon > 0 && int.TryParse(name.Substring(colon + 1), out index))
-			{
-				name = name.Substring(0, colon);
-			}
+			int index = Nth(ref name);
 			foreach (WordComponent w in Object.FindObjectsOfType(typeof(WordComponent)))
 			{
 				if (w.CompareTag(WordComponent.WORD_TAG) && string.Equals(w.wordString, name, StringComparison.OrdinalIgnoreCase) && --index == 0)
@@ -364,6 +378,17 @@ namespace PelriBex.Host
 				}
 			}
 			return null;
+		}
+
+		private static int Nth(ref string name)
+		{
+			int index, colon = name.LastIndexOf(':');
+			if (colon > 0 && int.TryParse(name.Substring(colon + 1), out index))
+			{
+				name = name.Substring(0, colon);
+				return index;
+			}
+			return 1;
 		}
 
 		private static tk2dUIItem FindItem(GameObject target)

@@ -11,6 +11,7 @@ using System.Linq;
 using LevelGeneration;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
+using Object = UnityEngine.Object;
 
 namespace PelriBex.Host
 {
@@ -37,6 +38,38 @@ namespace PelriBex.Host
 				return;
 			}
 			Phrases[args.Substring(0, space)] = args.Substring(space + 1).Trim();
+		}
+
+		/// What a tap on that level's button on the level select screen does: a LevelSelectButtonComponent
+		/// shows the level and takes the click (an unlocked level loads and becomes the session's level).
+		[HostCommand("play", "play C-L: tap the level select button of level C-L (loads it when unlocked)")]
+		private static void PlayCommand(string args)
+		{
+			string[] parts = args.Split('-');
+			Data.LevelPackData pack;
+			Data.ChapterData chapter = PlayerDataManager.API.LevelPackManager.GetChapterFromChapterNum(int.Parse(parts[0]), out pack);
+			Data.LevelData level = chapter[int.Parse(parts[1]) - 1];
+			Host.InFrame(() =>
+			{
+				GameObject go = new GameObject("LevelButton-" + args);
+				LevelSelectButtonComponent button = Add<LevelSelectButtonComponent>(go, b =>
+				{
+					b.completedLevelState = Child(go, "Completed");
+					b.unlockedLevelState = Child(go, "Unlocked");
+					b.lockedLevelState = Child(go, "Locked");
+					b.purchaseRequiredState = Child(go, "PurchaseRequired");
+					b.linkedLevelNumberText = new TextMesh[] { Add<TextMesh>(Child(go, "Number")) };
+					b.linkedLoadLevelComponent = Add<LoadLevelComponent>(go);
+				});
+				button.ShowButton(level);
+				button.OnLevelSelectClicked();
+				if (!level.Unlocked)
+				{
+					Host.Print("[host] level " + args + " is locked");
+				}
+				Object.Destroy(go);
+			});
+			Host.Step(3);
 		}
 
 		[Scene("Level-*")]

@@ -34,7 +34,7 @@ namespace PelriBex.Host
 			s.AppendLine("session level: " + (current == null ? "none" : current.LevelSceneName));
 			if (level != null)
 			{
-				s.AppendLine("level: " + level.CurrentLevelState + (bounds == null ? "" : ", words in bounds: " + YesNo(bounds.AreWordsInBounds())));
+				s.AppendLine("level: " + level.CurrentLevelState + (bounds == null ? "" : ", words in bounds: " + YesNo(bounds.AreWordsInBounds())) + ", share " + EndingWordAnimator.postScreenshotToFacebookState);
 			}
 			ShowWords(s);
 			Camera camera = Camera.main;

@@ -22,7 +22,7 @@ namespace Data
 
         public void OwnNextLevelsInLevelPack(LevelPackData packToUnlock, int numLevels)
         {
-            int lastOwned = PlayerPrefs.GetInt(packToUnlock.ID + OWNED_POSTFIX);
+            int lastOwned = System.Math.Max(PlayerPrefs.GetInt(packToUnlock.ID + OWNED_POSTFIX), GetUniqueAscendingID(packToUnlock.ChaptersInPack[0].LevelsInChapter[0]) - 1);
             PlayerPrefs.SetInt(packToUnlock.ID + OWNED_POSTFIX, lastOwned + numLevels);
             PlayerPrefs.Save();
         }

@@ -193,14 +193,18 @@ namespace UnityEngine
 		}
 
 		// Instance fields of the script's own classes (the stand-in's base classes keep engine state);
-		// delegates are left as the constructor made them.
+		// delegates and collections other than arrays and List<T> are not serialized by the engine, so
+		// they are left as the constructor made them.
 		private static void ForEachCopiedField(Type type, Action<FieldInfo> action)
 		{
 			for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (!typeof(Delegate).IsAssignableFrom(f.FieldType))
+					Type ft = f.FieldType;
+					bool collection = typeof(IEnumerable).IsAssignableFrom(ft) && ft != typeof(string) && !ft.IsArray
+						&& !(ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>));
+					if (!typeof(Delegate).IsAssignableFrom(ft) && !collection)
 					{
 						action(f);
 					}
