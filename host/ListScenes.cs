@@ -221,7 +221,7 @@ namespace PelriBex.Host
 				if (watched.Add(list))
 				{
 					ScrollableList l = list;
-					Host.Print("[list] " + l.name + ": " + l.Length + " items, " + l.direction + ", item " + ListScenes.Index(l));
+					Host.Print("[list] " + l.name + (l.transform.parent == null ? "" : " in " + l.transform.parent.name) + ": " + l.Length + " items, " + l.direction + ", item " + ListScenes.Index(l));
 					l.OnStateChange += state => Host.Print("[list] " + l.name + ": " + state);
 					l.OnScrolledToItem += index => Host.Print("[list] " + l.name + ": scrolled to item " + index + ShortcutsOf(l));
 				}

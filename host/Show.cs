@@ -37,6 +37,11 @@ namespace PelriBex.Host
 				s.AppendLine("level: " + level.CurrentLevelState + (bounds == null ? "" : ", words in bounds: " + YesNo(bounds.AreWordsInBounds())) + ", share " + EndingWordAnimator.postScreenshotToFacebookState);
 			}
 			ShowWords(s);
+			IEnumerable<string> sounds = Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.isPlaying && !a.loop).Select(a => a.clip.name);
+			if (sounds.Any())
+			{
+				s.AppendLine("sounds playing: " + string.Join(", ", sounds));
+			}
 			Camera camera = Camera.main;
 			if (camera != null)
 			{

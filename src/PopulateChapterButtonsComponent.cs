@@ -14,9 +14,9 @@ public class PopulateChapterButtonsComponent : MonoBehaviour
 	
 	void Start ()
 	{
-		// Shows the first pack by default; an empty pack list throws here.
+		// Shows the first pack unless a panel gave one already; an empty pack list throws here.
 		LevelPackData firstLevelPack = PlayerDataManager.API.LevelPackManager.LevelPacks[0];
-		ShowPanel(firstLevelPack);
+		if (dataToPopulateWith == null) ShowPanel(firstLevelPack);
 	}
 	
 	public void ShowPanel(LevelPackData levelPack)

@@ -1,5 +1,6 @@
 // Stand-in for the Facebook plug-in (sign-in/social service), not the service: no network. Every call
-// answers at once (inside the call) from FacebookAccount.Current, which the run or the test sets.
+// answers from FacebookAccount.Current, which the run or the test sets: at once (inside the call), or
+// the requests (post, graph, picture) on FacebookAccount.Deliver() when its AnswersLater is set.
 //   Facebook.instance.postImage(bytes, message, callback)  needs a session and "publish_actions";
 //     records the post in Current.Posts and calls back (null, {"id"}), else (error, null).
 //   Facebook.instance.graphRequest("me/friends", callback)  result {"data": [{"id","name","status"}]}.
@@ -21,27 +22,33 @@ public class Facebook
 	public void postImage(byte[] bytes, string message, Action<string, object> completionHandler)
 	{
 		FacebookAccount account = FacebookAccount.Current;
-		string error = account.RequestError();
-		if (error == null && !account.Permissions.Contains(PUBLISH_PERMISSION)) error = "missing permission " + PUBLISH_PERMISSION;
-		if (error != null) { Answer(completionHandler, error, null); return; }
-		account.Posts.Add(new FacebookAccount.Post { Image = bytes, Message = message });
-		Answer(completionHandler, null, new Dictionary<string, object> { { "id", "post" + account.Posts.Count } });
+		account.Answer(() => {
+			string error = account.RequestError();
+			if (error == null && !account.Permissions.Contains(PUBLISH_PERMISSION)) error = "missing permission " + PUBLISH_PERMISSION;
+			if (error != null) { Answer(completionHandler, error, null); return; }
+			account.Posts.Add(new FacebookAccount.Post { Image = bytes, Message = message });
+			Answer(completionHandler, null, new Dictionary<string, object> { { "id", "post" + account.Posts.Count } });
+		});
 	}
 
 	public void graphRequest(string path, Action<string, object> completionHandler)
 	{
 		FacebookAccount account = FacebookAccount.Current;
-		string error = account.RequestError() ?? (path == "me/friends" ? null : "unknown graph path " + path);
-		if (error != null) { Answer(completionHandler, error, null); return; }
-		List<object> data = account.Friends.Select(f => (object)new Dictionary<string, object> { { "id", f.id }, { "name", f.name }, { "status", f.status } }).ToList();
-		Answer(completionHandler, null, new Dictionary<string, object> { { "data", data } });
+		account.Answer(() => {
+			string error = account.RequestError() ?? (path == "me/friends" ? null : "unknown graph path " + path);
+			if (error != null) { Answer(completionHandler, error, null); return; }
+			List<object> data = account.Friends.Select(f => (object)new Dictionary<string, object> { { "id", f.id }, { "name", f.name }, { "status", f.status } }).ToList();
+			Answer(completionHandler, null, new Dictionary<string, object> { { "data", data } });
+		});
 	}
 
 	public void fetchProfileImage(string userId, Action<Texture2D> completionHandler)
 	{
 		FacebookAccount account = FacebookAccount.Current;
-		FacebookAccount.Friend friend = account.RequestError() == null ? account.Friends.Find(f => f.id == userId) : null;
-		completionHandler(friend != null ? friend.picture : null);
+		account.Answer(() => {
+			FacebookAccount.Friend friend = account.RequestError() == null ? account.Friends.Find(f => f.id == userId) : null;
+			completionHandler(friend != null ? friend.picture : null);
+		});
 	}
 
 	static void Answer(Action<string, object> completionHandler, string error, object result)

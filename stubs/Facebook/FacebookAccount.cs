@@ -4,6 +4,8 @@
 // LoggedIn: the session is valid. AcceptsLogin: the user says yes when a login or permission dialog
 // asks (then the requested permissions are granted). RequestsFail: every request answers an error.
 // Posts and Dialogs record what the game posted (image bytes, message) and which dialogs it showed.
+// AnswersLater: requests wait, as on a slow network, until Deliver() answers those made so far.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,6 +34,21 @@ public class FacebookAccount
 	public List<Friend> Friends = new List<Friend>();
 	public List<Post> Posts = new List<Post>();
 	public List<KeyValuePair<string, Dictionary<string, string>>> Dialogs = new List<KeyValuePair<string, Dictionary<string, string>>>();
+	public bool AnswersLater;
+	List<Action> waiting = new List<Action>();
+
+	internal void Answer(Action answer)
+	{
+		if (AnswersLater) waiting.Add(answer);
+		else answer();
+	}
+
+	public void Deliver()
+	{
+		List<Action> now = waiting;
+		waiting = new List<Action>();
+		foreach (Action answer in now) answer();
+	}
 
 	internal string RequestError()
 	{

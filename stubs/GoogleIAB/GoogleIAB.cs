@@ -6,6 +6,8 @@
 // Calls: GoogleIAB.init(publicKey), queryInventory(skus) (every sku queried is listed, title = its
 // id), purchaseProduct(sku). Answers come at once, inside the call, through the GoogleIABManager
 // events (queryInventorySucceeded/FailedEvent, purchaseSucceeded/FailedEvent); before init both fail.
+// With GoogleIAB.AnswerLater (setting, default false) a purchase waits, as the payment dialog would,
+// until GoogleIAB.AnswerPurchases().
 using System;
 using System.Collections.Generic;
 
@@ -26,7 +28,9 @@ public static class GoogleIAB
 	public static List<string> OwnedProductIds = new List<string>();
 	public static bool PurchasesSucceed;
 	public static string Price = "$0.99";
+	public static bool AnswerLater;
 	static string publicKey;
+	static List<string> waiting = new List<string>();
 
 	public static void init(string key) { publicKey = key; }
 
@@ -39,9 +43,20 @@ public static class GoogleIAB
 
 	public static void purchaseProduct(string sku)
 	{
+		if (AnswerLater) { waiting.Add(sku); return; }
 		if (publicKey == null || !PurchasesSucceed) { GoogleIABManager.PurchaseFailed(publicKey == null ? "billing not initialized" : "payment declined"); return; }
 		if (!OwnedProductIds.Contains(sku)) OwnedProductIds.Add(sku);
 		GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku });
+	}
+
+	public static void AnswerPurchases()
+	{
+		bool later = AnswerLater;
+		AnswerLater = false;
+		List<string> answered = new List<string>(waiting);
+		waiting.Clear();
+		answered.ForEach(purchaseProduct);
+		AnswerLater = later;
 	}
 }
 

@@ -1,7 +1,10 @@
-// Stand-in for the engine's legacy animation (UnityEngine), not the engine: clips are blank
-// placeholders with a name and a length; nothing is animated, a state just plays for its length
-// (at its speed, backwards when the speed is negative) and then stops and rewinds to 0.
-// Prefabs list an Animation's clips in its `clips` field; `clip` is the default clip.
+// Stand-in for the engine's legacy animation (UnityEngine), not the engine: clips are placeholders
+// with a name and a length; a state plays for its length (at its speed, backwards when the speed is
+// negative) and then stops and rewinds to 0. A clip may key the animated object's local position,
+// rotation (Euler degrees) or scale with two keys, at 0 and at its length: while playing (and at
+// Sample) the value is sampled linearly at the state's time; the last key stays once it ends.
+// Prefabs list an Animation's clips in its `clips` field; `clip` is the default clip. A clip's
+// `events` are sent (SendMessage to the Animation's object) when a forward play reaches their time.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +12,22 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length;
+		public AnimationEvent[] events = new AnimationEvent[0];
+		public Vector3[] localPosition, localRotation, localScale;
+
+		internal void SampleAt(Transform t, float time)
+		{
+			float f = length > 0f ? time / length : 1f;
+			if (localPosition != null) t.localPosition = Vector3.Lerp(localPosition[0], localPosition[1], f);
+			if (localRotation != null) t.localRotation = Quaternion.Euler(Vector3.Lerp(localRotation[0], localRotation[1], f));
+			if (localScale != null) t.localScale = Vector3.Lerp(localScale[0], localScale[1], f);
+		}
+	}
+
+	public class AnimationEvent
+	{
+		public string functionName;
+		public float time;
 	}
 
 	public class AnimationState
@@ -48,6 +67,7 @@ namespace UnityEngine
 		{
 			float t = startTime + (Time.time - startedAt) * speedValue;
 			if (speedValue >= 0f ? t < length : t > 0f) return true;
+			clip.SampleAt(owner.transform, speedValue >= 0f ? length : 0f);
 			Stop();
 			return false;
 		}
@@ -57,6 +77,14 @@ namespace UnityEngine
 			if (isPlaying) return;
 			playing = true;
 			startedAt = Time.time;
+			if (speedValue > 0f)
+				foreach (AnimationEvent e in clip.events)
+					if (e.time >= startTime) owner.dueEvents.Add(new KeyValuePair<float, string>(Time.time + (e.time - startTime) / speedValue, e.functionName));
+		}
+
+		internal void Sample()
+		{
+			if (isPlaying) clip.SampleAt(owner.transform, time);
 		}
 
 		internal void Stop()
@@ -71,6 +99,7 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public List<AnimationClip> clips = new List<AnimationClip>();
 		List<AnimationState> states;
+		internal List<KeyValuePair<float, string>> dueEvents = new List<KeyValuePair<float, string>>();
 
 		// Built on first use; a copy made by Instantiate starts its own states from the original's.
 		List<AnimationState> States
@@ -126,10 +155,21 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState s in States) s.Stop();
+			dueEvents.Clear();
 		}
 
-		// Nothing to apply: placeholder clips have no curves.
-		public void Sample() { }
+		void Update()
+		{
+			Sample();
+			foreach (KeyValuePair<float, string> e in dueEvents.ToArray())
+				if (e.Key <= Time.time + 0.0001f && dueEvents.Remove(e))
+					gameObject.SendMessage(e.Value, SendMessageOptions.DontRequireReceiver);
+		}
+
+		public void Sample()
+		{
+			foreach (AnimationState s in States) s.Sample();
+		}
 
 		public bool isPlaying
 		{

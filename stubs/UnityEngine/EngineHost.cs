@@ -62,6 +62,8 @@ namespace UnityEngine
 					}
 				}
 				RunCoroutines();
+				// Objects made during the frame start before the physics step sees them, as in the engine.
+				RunStarts();
 				Physics.UpdateTriggers();
 				atEndOfFrame = true;
 				RunCoroutines();
