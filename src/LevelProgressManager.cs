@@ -37,7 +37,7 @@ public class LevelProgressManager : MonoBehaviour
 	protected void Start()
 	{
 		// Start animating this level's words into place.
-		CurrentLevelState = WordLayerHasTrees() ? LevelState.ANIMATING_IN : LevelState.NO_LEVEL_LOADED;
+		CurrentLevelState = LevelState.ANIMATING_IN;
 		List<BackgroundImageComponent> allBackgroundImageComponents = BackgroundImageComponent.GetAllBackgroundImageComponents();
 		for (int iBackground = 0; iBackground < allBackgroundImageComponents.Count; iBackground++)
 		{
@@ -51,8 +51,8 @@ public class LevelProgressManager : MonoBehaviour
 		// Only wait for the transition in if we have a "tree" to animate in.
 		if (WordLayerHasTrees())
 		{
-			// Without trees the state stays NO_LEVEL_LOADED until InitializeNewLevelData brings a
-			// level in; only this coroutine ever sets PLAYING.
+			// Without trees the state stays ANIMATING_IN, because only this coroutine ever sets
+			// PLAYING.
 			StartCoroutine(SetPlayingStateAfterTransitionInFinished());
 		}
 	}
@@ -92,7 +92,6 @@ public class LevelProgressManager : MonoBehaviour
 
 		// Initialize the set of level data for this level
 		sceneWordTreeDataManagerComponent.InitializeSceneData(rethemeLevel);
-		CurrentLevelState = LevelState.ANIMATING_IN;
 		
 	}
 
