@@ -1,4 +1,4 @@
-// The friend puzzle (jobs 9-11): FacebookEmptyLevel is the level scene's scaffolding (LevelScene.cs)
+// The friend puzzle (jobs 9-11): FacebookEmptyLevel is the level scene's parts (LevelScene.BuildScaffolding)
 // with Fasebook, its loading object and the session's FacebookDataManager; Fasebook lays out a friend's
 // status. FacebookNoFriendStatusesScreen (invite button) and FacebookNoConnectionScreen (retry button)
 // hold a message and a home button. `facebook ...` sets and shows the account the Facebook stand-in
@@ -7,11 +7,12 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using static PelriBex.Host.Scenes;
 using Object = UnityEngine.Object;
 
 namespace PelriBex.Host
 {
-	public static partial class Scenes
+	public static class FacebookScenes
 	{
 		public const string FacebookLevel = "FacebookEmptyLevel";
 		public const string NoFriendStatuses = "FacebookNoFriendStatusesScreen";
@@ -20,19 +21,8 @@ namespace PelriBex.Host
 		[Scene(FacebookLevel)]
 		private static void FacebookEmptyLevel(string name)
 		{
-			FacebookHost.KeepLastInBuild(name);
-			// The level scene without a phrase (its note about the missing phrase is left out): here
-			// Fasebook lays out the level from a status once the scene starts.
-			TextWriter output = Console.Out;
-			Console.SetOut(TextWriter.Null);
-			try
-			{
-				Level(name);
-			}
-			finally
-			{
-				Console.SetOut(output);
-			}
+			// The level scene's parts; Fasebook lays out the level from a status once the scene starts.
+			LevelScene.BuildScaffolding();
 			GameObject title = Root("LevelName");
 			Add<TextMesh>(title);
 			Add<SetTextToLevelNameOnStart>(title);
@@ -78,21 +68,6 @@ namespace PelriBex.Host
 			home.transform.position = new Vector3(0, -6, 0);
 			Button(home, home, "LoadLevel");
 			Add<LoadLevelComponent>(home, l => l.levelToLoadName = Home);
-		}
-	}
-
-	public static class FacebookHost
-	{
-		// The friend level is the build's last scene: a finished friend puzzle reloads it for the next
-		// status (EndingWordAnimator.LoadNextLevelWhenAnimationFinished).
-		public static void KeepLastInBuild(string name)
-		{
-			if (EngineHost.SceneNames.LastOrDefault() != name)
-			{
-				EngineHost.SceneNames.Remove(name);
-				EngineHost.SceneNames.Add(name);
-				typeof(Application).GetProperty("loadedLevel").SetValue(null, EngineHost.SceneNames.Count - 1);
-			}
 		}
 
 		[HostCommand("facebook", "facebook [login|accept|fail yes|no] [permissions P,P|none] [friend ID NAME | STATUS [| nopicture]] [later|now|answer] [reset]: the Facebook stand-in's account (logged in, says yes to login, requests fail, permissions, friends; answers at once or on `facebook answer`); prints it and the friend puzzle", Setting = true)]
@@ -143,7 +118,7 @@ namespace PelriBex.Host
 			Host.Print(FacebookReport());
 		}
 
-		public static string FacebookReport()
+		private static string FacebookReport()
 		{
 			FacebookAccount a = FacebookAccount.Current;
 			string s = "facebook: logged in " + YesNo(a.LoggedIn) + ", says yes to login " + YesNo(a.AcceptsLogin) + ", requests fail " + YesNo(a.RequestsFail)
@@ -159,6 +134,11 @@ namespace PelriBex.Host
 			foreach (var d in a.Dialogs)
 			{
 				s += "\n  dialog " + d.Key + ": " + string.Join(", ", d.Value.Select(kv => kv.Key + "=\"" + kv.Value + "\""));
+			}
+			if (Host.Started && Directory.Exists(Application.persistentDataPath))
+			{
+				s += "\n  screenshot files: " + string.Join(", ", Directory.GetFiles(Application.persistentDataPath, "AZ*Screenshot.png").Select(Path.GetFileName).DefaultIfEmpty("none"))
+					+ ", share button " + EndingWordAnimator.postScreenshotToFacebookState;
 			}
 			Fasebook fasebook = Host.Started ? Object.FindObjectOfType(typeof(Fasebook)) as Fasebook : null;
 			if (fasebook != null)

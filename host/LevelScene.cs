@@ -1,9 +1,9 @@
 // The level scenes Level-C-L: the scene's managers, camera, lights, theme and buttons, linked as the
-// level scene holds them; the level's words come from the phrase given for it (`phrase C-L TEXT`),
+// level scene holds them (LevelScene.BuildScaffolding, reusable); the level's words come from the phrase given for it (`phrase C-L TEXT`),
 // laid out as the friend-puzzle level does (Fasebook): a solvable word set (WordSetGenerator), its
 // crossword (LevelGenerator), SolutionDisplayer.ShowSolution with the phrase as the closing passage,
 // BoundingShape around the solved words, SolutionDisplayer.UnsolveSolution, then
-// LevelProgressManager.InitializeNewLevelData and the transition in.
+// LevelProgressManager.InitializeNewLevelData and the transition in. Also the chapter-complete screen.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,6 +12,7 @@ using LevelGeneration;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
+using static PelriBex.Host.Scenes;
 
 namespace PelriBex.Host
 {
@@ -74,6 +75,94 @@ namespace PelriBex.Host
 
 		[Scene("Level-*")]
 		private static void Level(string name)
+		{
+			SceneManagerComponent manager = LevelScene.BuildScaffolding();
+			string key = name.Substring("Level-".Length), phrase;
+			if (!Phrases.TryGetValue(key, out phrase) || phrase.Length == 0)
+			{
+				Host.Print("[host] " + name + " has no phrase (phrase " + key + " TEXT); the level is empty");
+				return;
+			}
+			AfterWake(() => LayOutLevel(manager, phrase));
+		}
+
+		/// The chapter-complete screen: its animation plays as the scene starts, and the event at the
+		/// clip's end calls ChapterCompleteAnimationFinishedEvent (next chapter, free levels or home).
+		[Scene(ChapterComplete)]
+		private static void ChapterCompleteScreen(string name)
+		{
+			MainCamera(12);
+			GameObject screen = Root("ChapterCompleteAnimation");
+			AnimationClip clip = Clip("ChapterComplete", 3f);
+			clip.events = new AnimationEvent[] { new AnimationEvent { functionName = "TriggerNextChapterCompleteAction", time = clip.length } };
+			Animation animation = Add<Animation>(screen, a => a.clip = clip);
+			Add<ChapterCompleteAnimationFinishedEvent>(screen, c => c.freeLevelCompleteAnimationScene = FreeLevelsAwarded);
+			AfterWake(() => animation.Play());
+		}
+
+		/// What Fasebook.CreateLevelFromString does with a status, here with the level's phrase.
+		private static void LayOutLevel(SceneManagerComponent manager, string phrase)
+		{
+			Assem assem = null;
+			try
+			{
+				Stopwatch stopwatch = Stopwatch.StartNew();
+				WordSet best = BestSolvableWordSet(phrase, stopwatch);
+				if (best != null && best.Count >= MinWords)
+				{
+					float secondsLeft = SearchSeconds - stopwatch.ElapsedMilliseconds / 1000f;
+					assem = LevelGenerator.GenerateSolutionFromWords(best, 0, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, Math.Max(0, secondsLeft));
+				}
+			}
+			catch (LevelGenerationException e)
+			{
+				Debug.Log("[host] level generation: " + e.Message);
+			}
+			if (assem == null)
+			{
+				Host.Print("[host] no level can be laid out from \"" + phrase + "\"; the level is empty");
+				return;
+			}
+			SolutionDisplayer.ShowSolution(assem, 0, false, false, phrase, null, null);
+			Host.Print("[host] solved layout (first letter's tile): " + string.Join(", ", SolutionDisplayer.GetAllWordComponents(null).Select(w =>
+				w.wordString + (w.wordOrientation == WordComponent.WordOrientation.VERTICAL ? " vertical" : " horizontal") + " at " + Tile(w.GetLetterTileComponents()[0].transform.position))));
+			BoundingShape.GenerateGrid(null, true, BorderBuffer, false, 1, BorderBlockingSize);
+			SolutionDisplayer.UnsolveSolution(null);
+			manager.linkedLevelProgressManager.InitializeNewLevelData();
+			manager.linkedEndingWordAnimator.PlayTransitionIn();
+		}
+
+		public static string Tile(Vector3 p)
+		{
+			return "(" + Math.Floor(p.x / SolutionDisplayer.LETTER_SIZE) + "," + Math.Floor(-p.y / SolutionDisplayer.LETTER_SIZE) + ")";
+		}
+
+		// Fasebook.GetBestSolvableWordSet: the best of the first sets found within a quarter of the time.
+		private static WordSet BestSolvableWordSet(string phrase, Stopwatch stopwatch)
+		{
+			float seconds = SearchSeconds / 4f;
+			List<WordSet> bids = new List<WordSet>();
+			foreach (WordSet set in WordSetGenerator.GenerateSolvableWordSetsFromSentence(phrase, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, MinWords, MaxWords, seconds, stopwatch))
+			{
+				bids.Add(set);
+				if (bids.Count >= WordSetsToTest || stopwatch.ElapsedMilliseconds / 1000f >= seconds)
+				{
+					break;
+				}
+			}
+			bids.Sort((x, y) => y.Quality().CompareTo(x.Quality()));
+			return bids.Count == 0 ? null : bids[0];
+		}
+	}
+
+	/// The parts every level scene holds, linked as that scene holds them: the scene manager with the
+	/// level progress manager (tag LevelProgressManager), the word tree data manager and word layer, the
+	/// ending word animator (transition clips, passage background, pause button, watermark), the bounding
+	/// conditions manager, the level information with its theme, lights and music, the tk2dCamera with
+	/// auto and pinch zoom, and the share button. Roots come from Scenes.Root; the caller lays out words.
+	public static class LevelScene
+	{
+		public static SceneManagerComponent BuildScaffolding()
 		{
 			GameObject managerObject = Root("SceneManager");
 			SceneManagerComponent manager = Add<SceneManagerComponent>(managerObject);
@@ -164,68 +253,7 @@ namespace PelriBex.Host
 				u.backgroundMusicComponent = music;
 				u.backgroundMusicClip = Sound("LevelMusic", 120);
 			});
-
-			string key = name.Substring("Level-".Length), phrase;
-			if (!Phrases.TryGetValue(key, out phrase) || phrase.Length == 0)
-			{
-				Host.Print("[host] " + name + " has no phrase (phrase " + key + " TEXT); the level is empty");
-				return;
-			}
-			AfterWake(() => LayOutLevel(manager, phrase));
-		}
-
-		/// What Fasebook.CreateLevelFromString does with a status, here with the level's phrase.
-		private static void LayOutLevel(SceneManagerComponent manager, string phrase)
-		{
-			Assem assem = null;
-			try
-			{
-				Stopwatch stopwatch = Stopwatch.StartNew();
-				WordSet best = BestSolvableWordSet(phrase, stopwatch);
-				if (best != null && best.Count >= MinWords)
-				{
-					float secondsLeft = SearchSeconds - stopwatch.ElapsedMilliseconds / 1000f;
-					assem = LevelGenerator.GenerateSolutionFromWords(best, 0, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, Math.Max(0, secondsLeft));
-				}
-			}
-			catch (LevelGenerationException e)
-			{
-				Debug.Log("[host] level generation: " + e.Message);
-			}
-			if (assem == null)
-			{
-				Host.Print("[host] no level can be laid out from \"" + phrase + "\"; the level is empty");
-				return;
-			}
-			SolutionDisplayer.ShowSolution(assem, 0, false, false, phrase, null, null);
-			Host.Print("[host] solved layout (first letter's tile): " + string.Join(", ", SolutionDisplayer.GetAllWordComponents(null).Select(w =>
-				w.wordString + (w.wordOrientation == WordComponent.WordOrientation.VERTICAL ? " vertical" : " horizontal") + " at " + Tile(w.GetLetterTileComponents()[0].transform.position))));
-			BoundingShape.GenerateGrid(null, true, BorderBuffer, false, 1, BorderBlockingSize);
-			SolutionDisplayer.UnsolveSolution(null);
-			manager.linkedLevelProgressManager.InitializeNewLevelData();
-			manager.linkedEndingWordAnimator.PlayTransitionIn();
-		}
-
-		public static string Tile(Vector3 p)
-		{
-			return "(" + Math.Floor(p.x / SolutionDisplayer.LETTER_SIZE) + "," + Math.Floor(-p.y / SolutionDisplayer.LETTER_SIZE) + ")";
-		}
-
-		// Fasebook.GetBestSolvableWordSet: the best of the first sets found within a quarter of the time.
-		private static WordSet BestSolvableWordSet(string phrase, Stopwatch stopwatch)
-		{
-			float seconds = SearchSeconds / 4f;
-			List<WordSet> bids = new List<WordSet>();
-			foreach (WordSet set in WordSetGenerator.GenerateSolvableWordSetsFromSentence(phrase, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, MinWords, MaxWords, seconds, stopwatch))
-			{
-				bids.Add(set);
-				if (bids.Count >= WordSetsToTest || stopwatch.ElapsedMilliseconds / 1000f >= seconds)
-				{
-					break;
-				}
-			}
-			bids.Sort((x, y) => y.Quality().CompareTo(x.Quality()));
-			return bids.Count == 0 ? null : bids[0];
+			return manager;
 		}
 	}
 }

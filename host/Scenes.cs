@@ -67,7 +67,8 @@ namespace PelriBex.Host
 		}
 
 		/// Scene names in build order: the home screen, the menus, every level of the packs in order
-		/// (a level's "next scene" is the next level), then the other scenes.
+		/// (a level's "next scene" is the next level), then the other scenes, and last the friend puzzle
+		/// level: a finished friend puzzle reloads the build's last scene for the next status.
 		public static void SetBuildOrder()
 		{
 			List<string> names = new List<string> { Home, ChapterSelect };
@@ -78,7 +79,7 @@ namespace PelriBex.Host
 					names.AddRange(chapter.LevelsInChapter.Select(l => l.LevelSceneName));
 				}
 			}
-			names.AddRange(Builders().Select(b => b.Key).Where(p => !p.EndsWith("*") && !names.Contains(p)).OrderBy(p => p));
+			names.AddRange(Builders().Select(b => b.Key).Where(p => !p.EndsWith("*") && !names.Contains(p)).OrderBy(p => p == FacebookScenes.FacebookLevel).ThenBy(p => p));
 			EngineHost.SceneNames.Clear();
 			EngineHost.SceneNames.AddRange(names);
 		}

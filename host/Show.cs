@@ -47,6 +47,10 @@ namespace PelriBex.Host
 			{
 				tk2dCamera zoom = camera.GetComponent<tk2dCamera>();
 				s.AppendLine("camera: at " + V(camera.transform.position) + ", size " + F(camera.orthographicSize) + (zoom == null ? "" : ", zoom " + F(zoom.ZoomFactor)));
+				foreach (UneffectedByCameraPosition kept in Object.FindObjectsOfType(typeof(UneffectedByCameraPosition)))
+				{
+					s.AppendLine("  " + kept.name + " kept on screen: at " + V(kept.transform.position) + ", viewport " + V(camera.WorldToViewportPoint(kept.transform.position)) + ", scale " + F(kept.transform.localScale.x));
+				}
 			}
 			if (PlayerDataManager.API != null && PelriBexEngine.Instance != null)
 			{
@@ -183,7 +187,8 @@ namespace PelriBex.Host
 
 		private static string F(float f)
 		{
-			return f.ToString("0.##", CultureInfo.InvariantCulture);
+			// Rounded first, so a tiny negative prints 0, not -0.
+			return (Math.Round(f, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
 		}
 
 		private static string V(Vector3 v)
