@@ -53,24 +53,17 @@ namespace PelriBex.Host
 		private static void FacebookNoConnectionScreen(string name)
 		{
 			FacebookMessageScreen("Could not connect to Facebook.");
-			GameObject retry = Root("RetryButton");
-			retry.transform.position = new Vector3(0, -3, 0);
-			Button(retry, retry, "LoadLevel");
-			Add<LoadLevelComponent>(retry, l => l.levelToLoadName = FacebookLevel);
+			LoadButton("RetryButton", 0, -3, FacebookLevel);
 		}
 
 		private static void FacebookMessageScreen(string message)
 		{
 			MainCamera(10);
-			Add<tk2dUIManager>(Root("tk2dUIManager"));
 			Add<TextMesh>(Root("Message"), t => t.text = message);
-			GameObject home = Root("HomeButton");
-			home.transform.position = new Vector3(0, -6, 0);
-			Button(home, home, "LoadLevel");
-			Add<LoadLevelComponent>(home, l => l.levelToLoadName = Home);
+			LoadButton("HomeButton", 0, -6, Home);
 		}
 
-		[HostCommand("facebook", "facebook [login|accept|fail yes|no] [permissions P,P|none] [friend ID NAME | STATUS [| nopicture]] [later|now|answer] [reset]: the Facebook stand-in's account (logged in, says yes to login, requests fail, permissions, friends; answers at once or on `facebook answer`); prints it and the friend puzzle", Setting = true)]
+		[HostCommand("facebook", "facebook [login|accept|fail yes|no] [permissions P,P|none] [friend ID NAME | STATUS] [later|now|answer]: the Facebook stand-in's account (logged in, says yes to login, requests fail, permissions, friends; answers at once or on `facebook answer`); prints it and the friend puzzle", Setting = true)]
 		private static void FacebookCommand(string args)
 		{
 			FacebookAccount account = FacebookAccount.Current;
@@ -89,7 +82,7 @@ namespace PelriBex.Host
 					int space = parts[0].IndexOf(' ');
 					if (parts.Length < 2 || space < 0)
 					{
-						Host.Print("[host] usage: facebook friend ID NAME | STATUS [| nopicture]");
+						Host.Print("[host] usage: facebook friend ID NAME | STATUS");
 						return;
 					}
 					string id = parts[0].Substring(0, space);
@@ -99,7 +92,7 @@ namespace PelriBex.Host
 						id = id,
 						name = parts[0].Substring(space + 1).Trim(),
 						status = parts[1],
-						picture = parts.Length > 2 && parts[2] == "nopicture" ? null : new Texture2D(50, 50) { name = "picture-" + id }
+						picture = new Texture2D(50, 50) { name = "picture-" + id }
 					});
 					break;
 				case "later":
@@ -111,7 +104,6 @@ namespace PelriBex.Host
 						Host.Step(3);
 					}
 					break;
-				case "reset": FacebookAccount.Current = account = new FacebookAccount(); break;
 				case "": break;
 				default: Host.Print("[host] facebook: unknown setting '" + what + "'"); return;
 			}
@@ -121,7 +113,7 @@ namespace PelriBex.Host
 		private static string FacebookReport()
 		{
 			FacebookAccount a = FacebookAccount.Current;
-			string s = "facebook: logged in " + YesNo(a.LoggedIn) + ", says yes to login " + YesNo(a.AcceptsLogin) + ", requests fail " + YesNo(a.RequestsFail)
+			string s = "facebook: logged in " + Host.YesNo(a.LoggedIn) + ", says yes to login " + Host.YesNo(a.AcceptsLogin) + ", requests fail " + Host.YesNo(a.RequestsFail)
 				+ ", answers " + (a.AnswersLater ? "later" : "now") + ", permissions " + (a.Permissions.Count == 0 ? "none" : string.Join(",", a.Permissions));
 			foreach (FacebookAccount.Friend f in a.Friends)
 			{
@@ -153,11 +145,6 @@ namespace PelriBex.Host
 					+ (icons != null && icons.childCount > 0 ? "picture " + icons.GetChild(0).GetComponent<tk2dSprite>().spriteName : "no picture"));
 			}
 			return s;
-		}
-
-		private static string YesNo(bool b)
-		{
-			return b ? "yes" : "no";
 		}
 	}
 }

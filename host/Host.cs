@@ -41,7 +41,6 @@ namespace PelriBex.Host
 		public const float FrameSeconds = 1f / 30f;
 		private static readonly Queue<Action> frameActions = new Queue<Action>();
 		private static Dictionary<string, KeyValuePair<HostCommandAttribute, MethodInfo>> commands;
-		private static bool quit;
 
 		public static bool Started { get; private set; }
 
@@ -54,14 +53,12 @@ namespace PelriBex.Host
 				Application.persistentDataPath = Path.GetFullPath(dataDir);
 			}
 			Started = true;
-			quit = false;
-			frameActions.Clear();
 			EngineHost.SceneLoader = Scenes.Load;
 			GameObject hooks = new GameObject("HostFrameHook");
 			hooks.AddComponent<FrameHook>();
 			Object.DontDestroyOnLoad(hooks);
 			Print("[host] data " + Application.persistentDataPath + ", platform " + Application.platform);
-			ZenEngine engine = ZenEngine.Instance;
+			_ = ZenEngine.Instance;
 			Scenes.SetBuildOrder();
 			Application.LoadLevel(0);
 			Step(3);
@@ -85,13 +82,9 @@ namespace PelriBex.Host
 			Console.SetOut(captured);
 			try
 			{
-				quit = false;
 				foreach (string line in lines)
 				{
-					if (!Execute(line))
-					{
-						break;
-					}
+					Execute(line);
 				}
 			}
 			finally
@@ -101,13 +94,13 @@ namespace PelriBex.Host
 			return captured.ToString();
 		}
 
-		/// One command line; false after `quit`.
-		public static bool Execute(string line)
+		/// One command line.
+		public static void Execute(string line)
 		{
 			line = line.Trim();
-			if (line.Length == 0 || line.StartsWith("#") || quit)
+			if (line.Length == 0)
 			{
-				return !quit;
+				return;
 			}
 			int space = line.IndexOf(' ');
 			string name = (space < 0 ? line : line.Substring(0, space)).ToLowerInvariant();
@@ -117,7 +110,7 @@ namespace PelriBex.Host
 			if (!Commands().TryGetValue(name, out command))
 			{
 				Print("[host] unknown command '" + name + "' (try help)");
-				return true;
+				return;
 			}
 			if (!command.Key.Setting && !Started)
 			{
@@ -131,7 +124,6 @@ namespace PelriBex.Host
 			{
 				Print("[host] " + name + " failed: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
 			}
-			return !quit;
 		}
 
 		/// Advances the given number of frames.
@@ -164,36 +156,24 @@ namespace PelriBex.Host
 
 		private static Dictionary<string, KeyValuePair<HostCommandAttribute, MethodInfo>> Commands()
 		{
-			if (commands == null)
-			{
-				commands = new Dictionary<string, KeyValuePair<HostCommandAttribute, MethodInfo>>();
-				foreach (Type type in typeof(Host).Assembly.GetTypes())
-				{
-					foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					{
-						HostCommandAttribute a = method.GetCustomAttribute<HostCommandAttribute>();
-						if (a != null)
-						{
-							commands[a.Name] = new KeyValuePair<HostCommandAttribute, MethodInfo>(a, method);
-						}
-					}
-				}
-			}
-			return commands;
+			return commands ?? (commands = Marked<HostCommandAttribute>().ToDictionary(c => c.Key.Name));
+		}
+
+		/// The static methods of the host marked with the attribute A.
+		internal static IEnumerable<KeyValuePair<A, MethodInfo>> Marked<A>() where A : Attribute
+		{
+			return typeof(Host).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(m => m.GetCustomAttribute<A>() != null).Select(m => new KeyValuePair<A, MethodInfo>(m.GetCustomAttribute<A>(), m));
 		}
 
 		// Settings
 
-		[HostCommand("platform", "platform [NAME]: the player platform (WindowsPlayer, Android, IPhonePlayer...), set before the engine starts", Setting = true)]
+		[HostCommand("platform", "platform [NAME]: the player platform (WindowsPlayer, Android, IPhonePlayer), set before the engine starts", Setting = true)]
 		private static void PlatformCommand(string args)
 		{
 			if (args.Length > 0)
 			{
 				Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args, true);
-				if (Started)
-				{
-					Print("[host] the engine has started already; the store layer was picked for " + Application.platform);
-				}
 			}
 			Print("platform " + Application.platform);
 		}
@@ -203,11 +183,6 @@ namespace PelriBex.Host
 		{
 			if (args.Length > 0)
 			{
-				if (Started)
-				{
-					Print("[host] the engine has started already; data stays in " + Application.persistentDataPath);
-					return;
-				}
 				Application.persistentDataPath = Path.GetFullPath(args);
 			}
 			Print("data " + Application.persistentDataPath);
@@ -222,12 +197,6 @@ namespace PelriBex.Host
 			}
 		}
 
-		[HostCommand("quit", "quit: stop reading commands", Setting = true)]
-		private static void QuitCommand(string args)
-		{
-			quit = true;
-		}
-
 		// Play
 
 		[HostCommand("scene", "scene NAME: load a scene (Application.LoadLevel)")]
@@ -240,7 +209,7 @@ namespace PelriBex.Host
 		[HostCommand("wait", "wait SECONDS: let frames pass")]
 		private static void WaitCommand(string args)
 		{
-			Step(Math.Max(1, (int)Math.Ceiling(float.Parse(args, System.Globalization.CultureInfo.InvariantCulture) / FrameSeconds - 0.001)));
+			Step(Math.Max(1, (int)Math.Ceiling(ParseFloat(args) / FrameSeconds - 0.001)));
 		}
 
 		[HostCommand("console", "console LINE: a debug-console line (CUDLR), e.g. console help")]
@@ -253,7 +222,7 @@ namespace PelriBex.Host
 		[HostCommand("scroll", "scroll AMOUNT: the mouse scroll wheel for one frame")]
 		private static void ScrollCommand(string args)
 		{
-			Input.SetAxis("Mouse ScrollWheel", float.Parse(args, System.Globalization.CultureInfo.InvariantCulture));
+			Input.SetAxis("Mouse ScrollWheel", ParseFloat(args));
 			Step(1);
 		}
 
@@ -287,13 +256,19 @@ namespace PelriBex.Host
 				return;
 			}
 			GameObject target = FindTarget(args);
-			tk2dUIItem item = target == null ? null : FindItem(target);
+			tk2dUIItem item = target == null ? null : target.GetComponent<tk2dUIItem>();
 			if (item == null)
 			{
 				Print("[host] tap: no tk2dUIItem on '" + args + "'");
 				return;
 			}
-			Vector3 screen = ScreenPoint(target.transform.position);
+			Tap(item, target.transform.position);
+		}
+
+		/// Press and release on the item, the mouse on the given world point.
+		internal static void Tap(tk2dUIItem item, Vector3 world)
+		{
+			Vector3 screen = ScreenPoint(world);
 			Input.SetMouse(screen, true);
 			InFrame(() => item.SimulateDown());
 			Step(1);
@@ -331,12 +306,12 @@ namespace PelriBex.Host
 			Step(4);
 		}
 
-		private static float ParseFloat(string s)
+		internal static float ParseFloat(string s)
 		{
 			return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
-		private static Vector3 ScreenPoint(Vector3 world)
+		internal static Vector3 ScreenPoint(Vector3 world)
 		{
 			Camera camera = Camera.main;
 			return camera == null ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0) : camera.WorldToScreenPoint(world);
@@ -389,16 +364,6 @@ namespace PelriBex.Host
 				return index;
 			}
 			return 1;
-		}
-
-		private static tk2dUIItem FindItem(GameObject target)
-		{
-			tk2dUIItem item = target.GetComponent<tk2dUIItem>() ?? target.GetComponentInChildren<tk2dUIItem>();
-			for (Transform t = target.transform.parent; item == null && t != null; t = t.parent)
-			{
-				item = t.GetComponent<tk2dUIItem>();
-			}
-			return item;
 		}
 	}
 }

@@ -24,11 +24,6 @@ namespace PelriBex.Host
 		/// Level phrases by "C-L" (chapter number - level number).
 		public static readonly Dictionary<string, string> Phrases = new Dictionary<string, string>();
 
-		// Fasebook's level generation values.
-		private const int MinWordLength = 2, MaxSolutionWidth = 12, MaxSolutionHeight = 12, MinWords = 2, MaxWords = 5;
-		private const int WordSetsToTest = 100, BorderBuffer = 1, BorderBlockingSize = 30;
-		private const float SearchSeconds = 2f;
-
 		[HostCommand("phrase", "phrase C-L TEXT: the phrase of level scene Level-C-L (its words and closing passage)", Setting = true)]
 		private static void PhraseCommand(string args)
 		{
@@ -53,15 +48,7 @@ namespace PelriBex.Host
 			Host.InFrame(() =>
 			{
 				GameObject go = new GameObject("LevelButton-" + args);
-				LevelSelectButtonComponent button = Add<LevelSelectButtonComponent>(go, b =>
-				{
-					b.completedLevelState = Child(go, "Completed");
-					b.unlockedLevelState = Child(go, "Unlocked");
-					b.lockedLevelState = Child(go, "Locked");
-					b.purchaseRequiredState = Child(go, "PurchaseRequired");
-					b.linkedLevelNumberText = new TextMesh[] { Add<TextMesh>(Child(go, "Number")) };
-					b.linkedLoadLevelComponent = Add<LoadLevelComponent>(go);
-				});
+				LevelSelectButtonComponent button = LevelButton(go);
 				button.ShowButton(level);
 				button.OnLevelSelectClicked();
 				if (!level.Unlocked)
@@ -103,16 +90,13 @@ namespace PelriBex.Host
 		/// What Fasebook.CreateLevelFromString does with a status, here with the level's phrase.
 		private static void LayOutLevel(SceneManagerComponent manager, string phrase)
 		{
+			GameObject idle = new GameObject("PhraseLayout");
+			idle.SetActive(false);
+			PhraseLayout layout = idle.AddComponent<PhraseLayout>();
 			Assem assem = null;
 			try
 			{
-				Stopwatch stopwatch = Stopwatch.StartNew();
-				WordSet best = BestSolvableWordSet(phrase, stopwatch);
-				if (best != null && best.Count >= MinWords)
-				{
-					float secondsLeft = SearchSeconds - stopwatch.ElapsedMilliseconds / 1000f;
-					assem = LevelGenerator.GenerateSolutionFromWords(best, 0, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, Math.Max(0, secondsLeft));
-				}
+				assem = layout.LayOut(phrase);
 			}
 			catch (LevelGenerationException e)
 			{
@@ -124,34 +108,25 @@ namespace PelriBex.Host
 				return;
 			}
 			SolutionDisplayer.ShowSolution(assem, 0, false, false, phrase, null, null);
-			Host.Print("[host] solved layout (first letter's tile): " + string.Join(", ", SolutionDisplayer.GetAllWordComponents(null).Select(w =>
-				w.wordString + (w.wordOrientation == WordComponent.WordOrientation.VERTICAL ? " vertical" : " horizontal") + " at " + Tile(w.GetLetterTileComponents()[0].transform.position))));
-			BoundingShape.GenerateGrid(null, true, BorderBuffer, false, 1, BorderBlockingSize);
+			Host.Print("[host] solved layout (first letter's position): " + string.Join(", ", SolutionDisplayer.GetAllWordComponents(null).Select(w =>
+				w.wordString + (w.wordOrientation == WordComponent.WordOrientation.VERTICAL ? " vertical" : " horizontal") + " at " + Host.V(w.GetLetterTileComponents()[0].transform.position))));
+			BoundingShape.GenerateGrid(null, layout.shrinkwrapBorder, layout.borderBuffer, false, 1, layout.borderExternalBlockingSize);
 			SolutionDisplayer.UnsolveSolution(null);
 			manager.linkedLevelProgressManager.InitializeNewLevelData();
 			manager.linkedEndingWordAnimator.PlayTransitionIn();
 		}
+	}
 
-		public static string Tile(Vector3 p)
+	/// The friend-puzzle level's own search for a phrase's crossword, with its values; kept on an
+	/// inactive object, so it never starts (Fasebook.Start would ask Facebook for a status).
+	public class PhraseLayout : Fasebook
+	{
+		public Assem LayOut(string phrase)
 		{
-			return "(" + Math.Floor(p.x / SolutionDisplayer.LETTER_SIZE) + "," + Math.Floor(-p.y / SolutionDisplayer.LETTER_SIZE) + ")";
-		}
-
-		// Fasebook.GetBestSolvableWordSet: the best of the first sets found within a quarter of the time.
-		private static WordSet BestSolvableWordSet(string phrase, Stopwatch stopwatch)
-		{
-			float seconds = SearchSeconds / 4f;
-			List<WordSet> bids = new List<WordSet>();
-			foreach (WordSet set in WordSetGenerator.GenerateSolvableWordSetsFromSentence(phrase, MinWordLength, MaxSolutionWidth, MaxSolutionHeight, MinWords, MaxWords, seconds, stopwatch))
-			{
-				bids.Add(set);
-				if (bids.Count >= WordSetsToTest || stopwatch.ElapsedMilliseconds / 1000f >= seconds)
-				{
-					break;
-				}
-			}
-			bids.Sort((x, y) => y.Quality().CompareTo(x.Quality()));
-			return bids.Count == 0 ? null : bids[0];
+			Stopwatch stopwatch = Stopwatch.StartNew();
+			WordSet best = GetBestSolvableWordSet(phrase, stopwatch);
+			return best == null || best.Count < minWordsInSolution ? null : LevelGenerator.GenerateSolutionFromWords(best, 0, minWordLength, maxSolutionWidth,
+				maxSolutionHeight, Math.Max(0, solutionSearchTimeOutSeconds - stopwatch.ElapsedMilliseconds / 1000f));
 		}
 	}
 

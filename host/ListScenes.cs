@@ -1,14 +1,13 @@
 // Scrolling lists, the updates pull-down and the frame-rate checks (jobs 15 and 16): their scenes,
-// `listdrag` (a mouse drag that ScrollableList reads from Input), `fps` (frames of another length),
-// `lists` (their state) and ListWatch, which prints what the lists, the pull-down and the counters do.
+// `listdrag` (a mouse drag that ScrollableList reads from Input), `fps` (frames of another length)
+// and ListWatch, which prints what the lists, the pull-down and the counters do.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using static PelriBex.Host.Scenes;
 
 namespace PelriBex.Host
 {
@@ -22,30 +21,30 @@ namespace PelriBex.Host
 		[Scene("ScrollList")]
 		private static void ScrollList(string name)
 		{
-			Scenes.MainCamera(10);
-			Scenes.Add<ListWatch>(Scenes.Root("ListWatch"));
-			GameObject listObject = Scenes.Root("ScrollList");
-			Scenes.Add<BoxCollider>(listObject, b => b.size = new Vector3(36, 8, 1));
-			ScrollableList list = Scenes.Add<ScrollableList>(listObject);
+			MainCamera(10);
+			Add<ListWatch>(Root("ListWatch"));
+			GameObject listObject = Root("ScrollList");
+			Add<BoxCollider>(listObject, b => b.size = new Vector3(36, 8, 1));
+			ScrollableList list = Add<ScrollableList>(listObject);
 			for (int i = 0; i < 4; i++)
 			{
-				GameObject chunk = Scenes.Child(listObject, "Chunk" + (i + 1), 10 * i);
-				Scenes.Add<BoxCollider>(chunk, b => b.size = new Vector3(8, 6, 1));
-				Scenes.Add<ListItem>(chunk);
+				GameObject chunk = Child(listObject, "Chunk" + (i + 1), 10 * i);
+				Add<BoxCollider>(chunk, b => b.size = new Vector3(8, 6, 1));
+				Add<ListItem>(chunk);
 				Clips(chunk, itemClips);
-				GameObject scrim = Scenes.Child(chunk, "ScrollableChunkScrim");
-				Scenes.Add<tk2dSprite>(scrim);
+				GameObject scrim = Child(chunk, "ScrollableChunkScrim");
+				Add<tk2dSprite>(scrim);
 				Clips(scrim, scrimClips);
 			}
-			GameObject snapper = Scenes.Child(listObject, "Snapper");
-			Scenes.Add<BoxCollider>(snapper, b => { b.size = new Vector3(2, 6, 1); b.isTrigger = true; });
-			list.listSnapper = Scenes.Add<ListSnapper>(snapper, s => s.timeToSnap = 0.5f);
-			GameObject shortcuts = Scenes.Root("Shortcuts");
+			GameObject snapper = Child(listObject, "Snapper");
+			Add<BoxCollider>(snapper, b => { b.size = new Vector3(2, 6, 1); b.isTrigger = true; });
+			list.listSnapper = Add<ListSnapper>(snapper, s => s.timeToSnap = 0.5f);
+			GameObject shortcuts = Root("Shortcuts");
 			shortcuts.transform.position = new Vector3(0, -6, 0);
-			Scenes.Add<ListShortcutHandler>(shortcuts, h => h.list = list);
+			Add<ListShortcutHandler>(shortcuts, h => h.list = list);
 			for (int i = 0; i < 4; i++)
 			{
-				Scenes.Add<tk2dSprite>(Scenes.Child(shortcuts, "Shortcut" + (i + 1), 2 * i - 3));
+				Add<tk2dSprite>(Child(shortcuts, "Shortcut" + (i + 1), 2 * i - 3));
 			}
 		}
 
@@ -54,44 +53,44 @@ namespace PelriBex.Host
 		[Scene("UpdatesMenu")]
 		private static void UpdatesMenu(string name)
 		{
-			Scenes.MainCamera(20);
-			Scenes.Add<ListWatch>(Scenes.Root("ListWatch"));
-			GameObject menu = Scenes.Root("PullDownMenu");
+			MainCamera(20);
+			Add<ListWatch>(Root("ListWatch"));
+			GameObject menu = Root("PullDownMenu");
 			menu.transform.position = new Vector3(0, 17, 0);
-			Scenes.Add<PullDownMenuController>(menu, c =>
+			Add<PullDownMenuController>(menu, c =>
 			{
 				c.animIn = PullDownState(menu, "In", 1, true);
 				c.animLoop = PullDownState(menu, "Loop", 2, false);
 				c.animOut = PullDownState(menu, "Out", 1, false);
 			});
-			Scenes.Button(Scenes.Child(menu, "PullDownTab"), menu, "ChangePullDownState", 6, 2);
+			Button(Child(menu, "PullDownTab"), menu, "ChangePullDownState", 6, 2);
 		}
 
 		[Scene("FrameRate")]
 		private static void FrameRate(string name)
 		{
-			Scenes.Add<ListWatch>(Scenes.Root("ListWatch"));
-			Scenes.Add<FPSCounter>(Scenes.Root("FPSCounter"));
+			Add<ListWatch>(Root("ListWatch"));
+			Add<FPSCounter>(Root("FPSCounter"));
 		}
 
 		[Scene("AutoQuality")]
 		private static void AutoQuality(string name)
 		{
-			Scenes.Add<ListWatch>(Scenes.Root("ListWatch"));
-			Scenes.Add<AutoQualityConfig>(Scenes.Root("AutoQualityConfig"));
+			Add<ListWatch>(Root("ListWatch"));
+			Add<AutoQualityConfig>(Root("AutoQualityConfig"));
 		}
 
 		private static GameObject PullDownState(GameObject menu, string state, float length, bool active)
 		{
-			GameObject go = Scenes.Child(menu, state);
-			Scenes.Add<Animation>(go, a => a.clip = Scenes.Clip("UI_UpdatesPullDown" + state + "Animation", length));
+			GameObject go = Child(menu, state);
+			Add<Animation>(go, a => a.clip = Clip("UI_UpdatesPullDown" + state + "Animation", length));
 			go.SetActive(active);
 			return go;
 		}
 
 		private static void Clips(GameObject go, string[] names)
 		{
-			Scenes.Add<Animation>(go, a => a.clips.AddRange(names.Select(n => Scenes.Clip(n, 0.3f))));
+			Add<Animation>(go, a => a.clips.AddRange(names.Select(n => Clip(n, 0.3f))));
 		}
 
 		[HostCommand("listdrag", "listdrag OBJECT DX DY: press the mouse on an object (e.g. a list or its item), move it by (DX, DY) world units over six frames, release")]
@@ -99,22 +98,21 @@ namespace PelriBex.Host
 		{
 			string[] parts = args.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			GameObject target = parts.Length == 3 ? Host.FindTarget(parts[0]) : null;
-			Camera camera = Camera.main;
-			if (target == null || camera == null)
+			if (target == null)
 			{
-				Host.Print("[host] listdrag: " + (parts.Length != 3 ? "usage listdrag OBJECT DX DY" : target == null ? "no object '" + parts[0] + "'" : "no camera"));
+				Host.Print("[host] listdrag: " + (parts.Length == 3 ? "no object '" + parts[0] + "'" : "usage listdrag OBJECT DX DY"));
 				return;
 			}
 			Vector3 start = target.transform.position;
-			Vector3 delta = new Vector3(Parse(parts[1]), Parse(parts[2]), 0);
-			Input.SetMouse(camera.WorldToScreenPoint(start), true);
+			Vector3 delta = new Vector3(Host.ParseFloat(parts[1]), Host.ParseFloat(parts[2]), 0);
+			Input.SetMouse(Host.ScreenPoint(start), true);
 			Host.Step(1);
 			for (int i = 1; i <= 6; i++)
 			{
-				Input.SetMouse(camera.WorldToScreenPoint(start + delta * (i / 6f)), true);
+				Input.SetMouse(Host.ScreenPoint(start + delta * (i / 6f)), true);
 				Host.Step(1);
 			}
-			Input.SetMouse(camera.WorldToScreenPoint(start + delta), false);
+			Input.SetMouse(Host.ScreenPoint(start + delta), false);
 			Host.Step(2);
 		}
 
@@ -122,87 +120,13 @@ namespace PelriBex.Host
 		private static void FpsCommand(string args)
 		{
 			string[] parts = args.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			float rate = Parse(parts[0]);
-			int frames = Math.Max(1, (int)Math.Round(Parse(parts[1]) * rate));
+			float rate = Host.ParseFloat(parts[0]);
+			int frames = Math.Max(1, (int)Math.Round(Host.ParseFloat(parts[1]) * rate));
 			for (int i = 0; i < frames; i++)
 			{
 				EngineHost.Step(1f / rate);
 			}
-			Host.Print("[host] " + frames + " frames at " + parts[0] + " frames/s, time " + F(Time.time) + " s");
-		}
-
-		[HostCommand("lists", "lists: the scrolling lists (state, current item, items, shortcut icons), the pull-down, frame-rate counters, quality level")]
-		private static void ListsCommand(string args)
-		{
-			Host.Print(Report());
-		}
-
-		public static string Report()
-		{
-			StringBuilder s = new StringBuilder();
-			foreach (ScrollableList list in Object.FindObjectsOfType(typeof(ScrollableList)))
-			{
-				Transform mover = list.transform.FindChild("ChunkMover");
-				s.AppendLine("list " + list.name + ": " + list.direction + ", " + Field(list, "currentState") + ", item " + Index(list) + " of " + list.Length + ", items moved to " + V(mover.position) + (list.listSnapper == null ? "" : ", " + list.listSnapper.GetType().Name + " at " + V(list.listSnapper.transform.position)));
-				foreach (Transform item in mover)
-				{
-					s.AppendLine("  " + item.name + " at " + V(item.position));
-				}
-			}
-			foreach (ListShortcutHandler handler in Object.FindObjectsOfType(typeof(ListShortcutHandler)))
-			{
-				s.AppendLine("shortcuts " + handler.name + ": " + Shortcuts(handler));
-			}
-			foreach (PullDownMenuController menu in Object.FindObjectsOfType(typeof(PullDownMenuController)))
-			{
-				s.AppendLine("pull-down " + menu.name + ": showing " + PullDownShown(menu));
-			}
-			foreach (FPSCounter counter in Object.FindObjectsOfType(typeof(FPSCounter)))
-			{
-				s.AppendLine(counter.GetType().Name + ": " + counter.FramesPerSec + " frames/s, every " + F(counter.Frequency) + " s");
-			}
-			s.Append("quality level " + Quality());
-			return s.ToString();
-		}
-
-		internal static string Index(ScrollableList list)
-		{
-			return Field(list, "currentSnappedItem") == null ? "none" : list.CurrentIndex.ToString();
-		}
-
-		internal static string Shortcuts(ListShortcutHandler handler)
-		{
-			return string.Join(" ", handler.GetComponentsInChildren<tk2dSprite>().OrderBy(t => t.transform.position.x).Select(t => t.name + (t.color.a == 1 ? " lit" : " dim")));
-		}
-
-		internal static string PullDownShown(PullDownMenuController menu)
-		{
-			return string.Join(" ", new[] { menu.animIn, menu.animLoop, menu.animOut }.Where(g => g.activeSelf).Select(g => g.name));
-		}
-
-		internal static string Quality()
-		{
-			return QualitySettings.GetQualityLevel() + " (" + QualitySettings.names[QualitySettings.GetQualityLevel()] + ")";
-		}
-
-		private static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		}
-
-		private static float Parse(string s)
-		{
-			return float.Parse(s, CultureInfo.InvariantCulture);
-		}
-
-		internal static string F(float f)
-		{
-			return f.ToString("0.##", CultureInfo.InvariantCulture);
-		}
-
-		private static string V(Vector3 v)
-		{
-			return "(" + F(v.x) + ", " + F(v.y) + ")";
+			Host.Print("[host] " + frames + " frames at " + parts[0] + " frames/s, time " + Host.F(Time.time) + " s");
 		}
 	}
 
@@ -221,7 +145,7 @@ namespace PelriBex.Host
 				if (watched.Add(list))
 				{
 					ScrollableList l = list;
-					Host.Print("[list] " + l.name + (l.transform.parent == null ? "" : " in " + l.transform.parent.name) + ": " + l.Length + " items, " + l.direction + ", item " + ListScenes.Index(l));
+					Host.Print("[list] " + l.name + (l.transform.parent == null ? "" : " in " + l.transform.parent.name) + ": " + l.Length + " items, " + l.direction + ", item " + Index(l));
 					l.OnStateChange += state => Host.Print("[list] " + l.name + ": " + state);
 					l.OnScrolledToItem += index => Host.Print("[list] " + l.name + ": scrolled to item " + index + ShortcutsOf(l));
 				}
@@ -235,19 +159,19 @@ namespace PelriBex.Host
 			}
 			foreach (PullDownMenuController menu in FindObjectsOfType(typeof(PullDownMenuController)))
 			{
-				Changed(menu, ListScenes.PullDownShown(menu), "[pulldown] " + menu.name + " shows ");
+				Changed(menu, PullDownShown(menu), "[pulldown] " + menu.name + " shows ");
 			}
 			foreach (FPSCounter counter in FindObjectsOfType(typeof(FPSCounter)))
 			{
 				if (watched.Add(counter))
 				{
-					counter.Update += (sender, e) => Host.Print("[fps] " + e.FPSCounter.GetType().Name + ": " + e.FPSCounter.FramesPerSec + " frames/s at " + ListScenes.F(Time.time) + " s");
+					counter.Update += (sender, e) => Host.Print("[fps] " + e.FPSCounter.GetType().Name + ": " + e.FPSCounter.FramesPerSec + " frames/s at " + Host.F(Time.time) + " s");
 				}
 			}
 			if (quality != QualitySettings.GetQualityLevel())
 			{
-				Host.Print("[quality] level " + ListScenes.Quality());
 				quality = QualitySettings.GetQualityLevel();
+				Host.Print("[quality] level " + quality + " (" + QualitySettings.names[quality] + ")");
 			}
 		}
 
@@ -265,7 +189,17 @@ namespace PelriBex.Host
 		private static string ShortcutsOf(ScrollableList list)
 		{
 			ListShortcutHandler handler = FindObjectsOfType(typeof(ListShortcutHandler)).Cast<ListShortcutHandler>().FirstOrDefault(h => h.list == list);
-			return handler == null ? "" : "; shortcuts " + ListScenes.Shortcuts(handler);
+			return handler == null ? "" : "; shortcuts " + string.Join(" ", handler.GetComponentsInChildren<tk2dSprite>().OrderBy(t => t.transform.position.x).Select(t => t.name + (t.color.a == 1 ? " lit" : " dim")));
+		}
+
+		private static string Index(ScrollableList list)
+		{
+			return typeof(ScrollableList).GetField("currentSnappedItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list) == null ? "none" : list.CurrentIndex.ToString();
+		}
+
+		private static string PullDownShown(PullDownMenuController menu)
+		{
+			return string.Join(" ", new[] { menu.animIn, menu.animLoop, menu.animOut }.Where(g => g.activeSelf).Select(g => g.name));
 		}
 	}
 }

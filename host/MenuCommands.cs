@@ -31,7 +31,7 @@ namespace PelriBex.Host
 				MediaBrixAdManager.Instance().StartLoadingAd();
 				Host.Step(1);
 			}
-			Host.Print("ads available " + YesNo(MediabrixPluginAndroid.AdAvailable) + (Host.Started ? ", ad loaded " + YesNo(MediaBrixAdManager.Instance().IsViewsAdLoaded) : ""));
+			Host.Print("ads available " + Host.YesNo(MediabrixPluginAndroid.AdAvailable) + (Host.Started ? ", ad loaded " + Host.YesNo(MediaBrixAdManager.Instance().IsViewsAdLoaded) : ""));
 		}
 
 		[HostCommand("billing", "billing [later|now|answer]: Google billing stand-in answers purchases at once (now) or on `billing answer` (later); it answers unpaid", Setting = true)]
@@ -62,14 +62,7 @@ namespace PelriBex.Host
 				Host.Print("[host] chapter: no button of chapter " + args);
 				return;
 			}
-			tk2dUIItem item = button.GetComponent<tk2dUIItem>();
-			Vector3 screen = Camera.main.WorldToScreenPoint(button.transform.position);
-			Input.SetMouse(screen, true);
-			Host.InFrame(() => item.SimulateDown());
-			Host.Step(1);
-			Input.SetMouse(screen, false);
-			Host.InFrame(() => item.SimulateUpAndClick());
-			Host.Step(3);
+			Host.Tap(button.GetComponent<tk2dUIItem>(), button.transform.position);
 		}
 
 		[HostCommand("menu", "menu: the menu scene's buttons and panels, sound state and volumes, opened URLs, analytics events since the last menu")]
@@ -112,7 +105,7 @@ namespace PelriBex.Host
 			{
 				s.AppendLine("free levels awarded popup shown (tap NextButton)");
 			}
-			s.AppendLine("ad loaded " + YesNo(MediaBrixAdManager.Instance().IsViewsAdLoaded) + "; opened URLs: " + (Application.OpenedUrls.Count == 0 ? "none" : string.Join(", ", Application.OpenedUrls)));
+			s.AppendLine("ad loaded " + Host.YesNo(MediaBrixAdManager.Instance().IsViewsAdLoaded) + "; opened URLs: " + (Application.OpenedUrls.Count == 0 ? "none" : string.Join(", ", Application.OpenedUrls)));
 			int shown = GA.Events.IndexOf(lastShownEvent) + 1;
 			s.Append("analytics events since the last menu: " + (GA.Events.Count == shown ? "none" : string.Join("; ", GA.Events.Skip(shown).Select(e => e.Kind + " " + e.Name + (e.Values.Length > 0 ? " " + string.Join(" ", e.Values) : "")))));
 			lastShownEvent = GA.Events.LastOrDefault();
@@ -153,11 +146,6 @@ namespace PelriBex.Host
 		private static string Shown(GameObject go)
 		{
 			return go.activeInHierarchy ? "shown" : "hidden";
-		}
-
-		private static string YesNo(bool b)
-		{
-			return b ? "yes" : "no";
 		}
 	}
 }

@@ -21,7 +21,6 @@ namespace PelriBex.Host
 		{
 			MenuParts.Clear();
 			MainCamera(20);
-			Add<tk2dUIManager>(Root("tk2dUIManager"));
 			Add<LevelPackSelectionComponent>(Root("LevelPacks"));
 			StorePanel(0, -14);
 
@@ -54,11 +53,7 @@ namespace PelriBex.Host
 			Button(link, link, "OpenUrlInBrowser", 3, 3).SendMessageOnUpMethodName = "LogClickedSoundTrackPromo";
 			Add<OpenUrlComponent>(link, o => o.urlToOpen = LinkUrl);
 			Add<ButtonStatLogger>(link);
-
-			GameObject back = Root("BackButton");
-			back.transform.position = new Vector3(20, 12, 0);
-			Button(back, back, "LoadLevel", 3, 3);
-			Add<LoadLevelComponent>(back, l => l.levelToLoadName = Home);
+			LoadButton("BackButton", 20, 12, Home);
 		}
 
 		[Scene(LevelSelect)]
@@ -66,23 +61,13 @@ namespace PelriBex.Host
 		{
 			MenuParts.Clear();
 			MainCamera(12);
-			Add<tk2dUIManager>(Root("tk2dUIManager"));
 			GameObject list = Root("LevelButtons");
 			LevelSelectButtonComponent[] buttons = new LevelSelectButtonComponent[Data.ChapterData.LEVEL_COUNT];
 			for (int i = 0; i < buttons.Length; i++)
 			{
 				GameObject b = Child(list, "Level" + (i + 1), -12 + 6 * (i % 5), 6 - 4 * (i / 5));
 				Button(b, b, "OnLevelSelectClicked", 3, 3);
-				LoadLevelComponent load = Add<LoadLevelComponent>(b);
-				buttons[i] = Add<LevelSelectButtonComponent>(b, c =>
-				{
-					c.completedLevelState = Child(b, "Completed");
-					c.unlockedLevelState = Child(b, "Unlocked");
-					c.lockedLevelState = Child(b, "Locked");
-					c.purchaseRequiredState = Child(b, "PurchaseRequired");
-					c.linkedLevelNumberText = new TextMesh[] { Add<TextMesh>(Child(b, "Number")) };
-					c.linkedLoadLevelComponent = load;
-				});
+				buttons[i] = LevelButton(b);
 			}
 			Add<PopulateLevelsInChapterComponent>(list, p =>
 			{
@@ -110,15 +95,26 @@ namespace PelriBex.Host
 		{
 			MenuParts.Clear();
 			MainCamera(12);
-			Add<tk2dUIManager>(Root("tk2dUIManager"));
 			GameObject ad = Root("WatchAdButton");
 			Button(ad, ad, "OnWatchAdButtonClicked");
 			MenuParts.Add(Add<WatchAdButtonComponent>(ad, w => w.levelsAwardedPrefabToLoad = (GameObject)Resources.Load("FreeLevelsAwardedPopup")));
 			StorePanel(0, -6);
-			GameObject menu = Root("ChapterSelectButton");
-			menu.transform.position = new Vector3(0, 8, 0);
-			Button(menu, menu, "LoadLevel");
-			Add<LoadLevelComponent>(menu, l => l.levelToLoadName = ChapterSelect);
+			LoadButton("ChapterSelectButton", 0, 8, ChapterSelect);
+		}
+
+		/// A level select button's state objects, number text and level loader.
+		public static LevelSelectButtonComponent LevelButton(GameObject b)
+		{
+			LoadLevelComponent load = Add<LoadLevelComponent>(b);
+			return Add<LevelSelectButtonComponent>(b, c =>
+			{
+				c.completedLevelState = Child(b, "Completed");
+				c.unlockedLevelState = Child(b, "Unlocked");
+				c.lockedLevelState = Child(b, "Locked");
+				c.purchaseRequiredState = Child(b, "PurchaseRequired");
+				c.linkedLevelNumberText = new TextMesh[] { Add<TextMesh>(Child(b, "Number")) };
+				c.linkedLoadLevelComponent = load;
+			});
 		}
 
 		private static void StorePanel(float x, float y)

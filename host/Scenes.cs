@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace PelriBex.Host
 {
@@ -91,24 +90,7 @@ namespace PelriBex.Host
 
 		private static List<KeyValuePair<string, MethodInfo>> Builders()
 		{
-			if (builders == null)
-			{
-				builders = new List<KeyValuePair<string, MethodInfo>>();
-				foreach (Type type in typeof(Scenes).Assembly.GetTypes())
-				{
-					foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					{
-						SceneAttribute a = method.GetCustomAttribute<SceneAttribute>();
-						if (a != null)
-						{
-							builders.Add(new KeyValuePair<string, MethodInfo>(a.Pattern, method));
-						}
-					}
-				}
-				// Exact names before patterns.
-				builders = builders.OrderBy(b => b.Key.EndsWith("*")).ToList();
-			}
-			return builders;
+			return builders ?? (builders = Host.Marked<SceneAttribute>().Select(b => new KeyValuePair<string, MethodInfo>(b.Key.Pattern, b.Value)).ToList());
 		}
 
 		// Building helpers
@@ -165,6 +147,16 @@ namespace PelriBex.Host
 			return new AudioClip { name = name, length = length };
 		}
 
+		/// A root button at (x, y) whose tap loads the scene.
+		public static GameObject LoadButton(string name, float x, float y, string scene)
+		{
+			GameObject go = Root(name);
+			go.transform.position = new Vector3(x, y, 0);
+			Button(go, go, "LoadLevel");
+			Add<LoadLevelComponent>(go, l => l.levelToLoadName = scene);
+			return go;
+		}
+
 		/// The scene's camera: orthographic, tagged MainCamera, looking along +z from z = -100.
 		public static Camera MainCamera(float orthographicSize)
 		{
@@ -180,10 +172,7 @@ namespace PelriBex.Host
 		private static void HomeScreen(string name)
 		{
 			MainCamera(10);
-			Add<tk2dUIManager>(Root("tk2dUIManager"));
-			GameObject play = Root("PlayButton");
-			Button(play, play, "LoadLevel");
-			Add<LoadLevelComponent>(play, l => l.levelToLoadName = ChapterSelect);
+			LoadButton("PlayButton", 0, 0, ChapterSelect);
 		}
 	}
 }

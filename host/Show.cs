@@ -30,11 +30,11 @@ namespace PelriBex.Host
 			s.AppendLine("== scene " + Application.loadedLevelName + " (#" + Application.loadedLevel + "), frame " + Time.frameCount + ", time " + F(Time.time) + " s");
 			LevelProgressManager level = Object.FindObjectOfType(typeof(LevelProgressManager)) as LevelProgressManager;
 			BoundingConditionsManager bounds = Object.FindObjectOfType(typeof(BoundingConditionsManager)) as BoundingConditionsManager;
-			LevelData current = PlayerDataManager.API == null ? null : PlayerDataManager.API.CurrentSessionData.CurrentlyLoadedLevel;
+			LevelData current = PlayerDataManager.API.CurrentSessionData.CurrentlyLoadedLevel;
 			s.AppendLine("session level: " + (current == null ? "none" : current.LevelSceneName));
 			if (level != null)
 			{
-				s.AppendLine("level: " + level.CurrentLevelState + (bounds == null ? "" : ", words in bounds: " + YesNo(bounds.AreWordsInBounds())) + ", share " + EndingWordAnimator.postScreenshotToFacebookState);
+				s.AppendLine("level: " + level.CurrentLevelState + (bounds == null ? "" : ", words in bounds: " + YesNo(bounds.AreWordsInBounds())));
 			}
 			ShowWords(s);
 			IEnumerable<string> sounds = Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.isPlaying && !a.loop).Select(a => a.clip.name);
@@ -52,13 +52,8 @@ namespace PelriBex.Host
 					s.AppendLine("  " + kept.name + " kept on screen: at " + V(kept.transform.position) + ", viewport " + V(camera.WorldToViewportPoint(kept.transform.position)) + ", scale " + F(kept.transform.localScale.x));
 				}
 			}
-			if (PlayerDataManager.API != null && PelriBexEngine.Instance != null)
-			{
-				ShowProgress(s);
-			}
-			s.AppendLine("platform " + Application.platform + ", run in background " + YesNo(Application.runInBackground));
+			ShowProgress(s);
 			List<string> log = EngineHost.Log;
-			lastShownLog = Math.Min(lastShownLog, log.Count);
 			s.AppendLine("log since the last show (" + (log.Count - lastShownLog) + " lines):");
 			for (; lastShownLog < log.Count; lastShownLog++)
 			{
@@ -69,7 +64,6 @@ namespace PelriBex.Host
 
 		private static void ShowWords(StringBuilder s)
 		{
-			HashSet<WordComponent> shown = new HashSet<WordComponent>();
 			GameObject[] trees = GameObject.FindGameObjectsWithTag("Tree");
 			if (trees.Length > 0)
 			{
@@ -82,68 +76,12 @@ namespace PelriBex.Host
 				foreach (WordComponent w in t.GetAllWordsInTree())
 				{
 					s.AppendLine("    " + Word(w));
-					shown.Add(w);
 				}
 			}
-			foreach (GameObject go in GameObject.FindGameObjectsWithTag(WordComponent.WORD_TAG))
-			{
-				WordComponent w = go.GetComponent<WordComponent>();
-				if (w != null && !shown.Contains(w))
-				{
-					s.AppendLine("  word outside a tree: " + Word(w));
-				}
-			}
-			ShowBoundsMap(s);
 			GameObject[] passage = GameObject.FindGameObjectsWithTag(LevelGeneration.SolutionDisplayer.FINAL_PHRASE_WORD_TAG);
 			if (passage.Length > 0)
 			{
 				s.AppendLine("closing passage shown: " + string.Join(" ", passage.Select(p => p.GetComponent<WordComponent>().wordString)));
-			}
-		}
-
-		/// The outline of the bounds (drawn blocking tiles '#') and the letters on it, in tiles of
-		/// SolutionDisplayer.LETTER_SIZE: tile (x, y) is centred on ((x + 0.5) * size, -(y + 0.5) * size).
-		private static void ShowBoundsMap(StringBuilder s)
-		{
-			GameObject shape = GameObject.Find(LevelGeneration.BoundingShape.BOUNDING_SHAPE_GAMEOBJECT_NAME);
-			if (shape == null)
-			{
-				return;
-			}
-			float size = LevelGeneration.SolutionDisplayer.LETTER_SIZE;
-			Func<Vector3, KeyValuePair<int, int>> tile = p => new KeyValuePair<int, int>((int)Math.Floor(p.x / size), (int)Math.Floor(-p.y / size));
-			Dictionary<KeyValuePair<int, int>, char> cells = new Dictionary<KeyValuePair<int, int>, char>();
-			foreach (Transform block in shape.transform)
-			{
-				if (block.GetComponent<tk2dSprite>() != null)
-				{
-					cells[tile(block.position)] = '#';
-				}
-			}
-			if (cells.Count == 0)
-			{
-				return;
-			}
-			int left = cells.Keys.Min(k => k.Key), right = cells.Keys.Max(k => k.Key), top = cells.Keys.Min(k => k.Value), bottom = cells.Keys.Max(k => k.Value);
-			foreach (LetterComponent letter in Object.FindObjectsOfType(typeof(LetterComponent)))
-			{
-				if (letter.linkedWordComponent != null && letter.linkedWordComponent.CompareTag(WordComponent.WORD_TAG))
-				{
-					KeyValuePair<int, int> at = tile(letter.transform.position);
-					char had;
-					cells[at] = cells.TryGetValue(at, out had) && had != '#' && had != letter.letterCharacter[0] ? '*' : letter.letterCharacter[0];
-				}
-			}
-			s.AppendLine("bounds: tiles " + left + ".." + right + " x " + top + ".." + bottom + " ('#' outline, '*' letters on one tile; tile (x,y) centre = ((x+0.5)*" + F(size) + ", -(y+0.5)*" + F(size) + "))");
-			for (int y = top; y <= bottom; y++)
-			{
-				StringBuilder row = new StringBuilder("  " + y.ToString().PadLeft(3) + " ");
-				for (int x = left; x <= right; x++)
-				{
-					char c;
-					row.Append(cells.TryGetValue(new KeyValuePair<int, int>(x, y), out c) ? c : '.');
-				}
-				s.AppendLine(row.ToString());
 			}
 		}
 
@@ -169,29 +107,26 @@ namespace PelriBex.Host
 			}
 			// The store layer is the engine's own (internal); the report reads its product list.
 			ITransactionLayer layer = typeof(ZenEngine).GetProperty("AppStoreLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PelriBexEngine.Instance) as ITransactionLayer;
-			if (layer != null)
+			IEnumerable<string> products = layer.ProductIDs.Select(id =>
 			{
-				IEnumerable<string> products = (layer.ProductIDs ?? new string[0]).Select(id =>
-				{
-					IPurchaseInfo info = layer.GetPurchaseInfo(id);
-					return id + (info == null ? "" : " " + info.price) + (store.PlayerOwnsProduct(id) ? " owned" : " not owned");
-				});
-				s.AppendLine("store " + layer.GetType().Name + ": " + string.Join(", ", products));
-			}
+				IPurchaseInfo info = layer.GetPurchaseInfo(id);
+				return id + (info == null ? "" : " " + info.price) + (store.PlayerOwnsProduct(id) ? " owned" : " not owned");
+			});
+			s.AppendLine("store " + layer.GetType().Name + ": " + string.Join(", ", products));
 		}
 
-		private static string YesNo(bool b)
+		internal static string YesNo(bool b)
 		{
 			return b ? "yes" : "no";
 		}
 
-		private static string F(float f)
+		internal static string F(float f)
 		{
 			// Rounded first, so a tiny negative prints 0, not -0.
 			return (Math.Round(f, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
 		}
 
-		private static string V(Vector3 v)
+		internal static string V(Vector3 v)
 		{
 			return "(" + F(v.x) + "," + F(v.y) + ")";
 		}

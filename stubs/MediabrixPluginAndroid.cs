@@ -3,14 +3,13 @@
 // .SendMessage), at once, inside the call: OnStarted("started") after Initialize; after Load(target)
 // OnAdReady(target) when MediabrixPluginAndroid.AdAvailable (setting, default true) else
 // OnAdUnavailable(target); after Show of a loaded target OnAdRewardConfirmation(target) then
-// OnAdClosed(target), else OnAdUnavailable(target). Paused is true between Pause and Resume.
+// OnAdClosed(target), else OnAdUnavailable(target). Pause and Resume do nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class MediabrixPluginAndroid
 {
 	public static bool AdAvailable = true;
-	public static bool Paused;
 	static string handler;
 	static List<string> loaded = new List<string>();
 
@@ -35,9 +34,9 @@ public static class MediabrixPluginAndroid
 		Send("OnAdClosed", target);
 	}
 
-	public static void Pause() { Paused = true; }
+	public static void Pause() { }
 
-	public static void Resume() { Paused = false; }
+	public static void Resume() { }
 
 	public static void Destroy()
 	{

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,7 +9,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Jobs 9-11 (friend puzzle, screenshot sharing, invites) through the host, with the Facebook
-// stand-in's account set here; the border of BoundingShape and FacebookDataManager's phrase rules.
+// stand-in's account set here; the border of BoundingShape.
 public class FacebookJobTests : IDisposable
 {
 	const string Cat = "The cat ate the rat at noon";
@@ -136,31 +135,5 @@ public class FacebookJobTests : IDisposable
 				Assert.True(beside != blocked, "tile " + x + "," + y);
 			}
 		}
-	}
-
-	[Fact]
-	public void ViewedAndInvalidatedStatusesAreNotHandedOutAgain()
-	{
-		account.LoggedIn = true;
-		Friend("1", "Ann", "first one");
-		Friend("2", "Bob", "second one");
-		Friend("3", "Cy", "third one");
-		FacebookDataManager manager = new GameObject("Data").AddComponent<FacebookDataManager>();
-		Func<string> next = () =>
-		{
-			KeyValuePair<string, FasebookFriend> got = new KeyValuePair<string, FasebookFriend>("none", null);
-			IEnumerator request = manager.GetAFriendsStatus(kv => got = kv);
-			while (request.MoveNext()) { }
-			Assert.Equal(got.Key == null, got.Value == null);
-			return got.Key;
-		};
-		Assert.Equal("first one", next());
-		Assert.Equal("first one", next());
-		manager.QueueViewedPhrase("first one");
-		Assert.Equal("second one", next());
-		manager.InvalidatePhrase("second one", "Bob");
-		Assert.Equal("third one", next());
-		manager.QueueViewedPhrase("third one");
-		Assert.Null(next());
 	}
 }

@@ -100,6 +100,7 @@ public class MenuJobTests : IDisposable
 		string menu = Menu();
 		Assert.Contains("store panel classic_purchasepack: hidden, price $1.00", menu);
 		Assert.Contains("\"Classic\": chapters 1 unlocked, 2 locked, 3 locked,", menu);
+		Assert.Contains("\"Extra\": chapters 4 purchase-required, 5 purchase-required,", menu);
 		Assert.Contains("Business BUY:classic_purchasepack:SELECTED:SUCCESS USD 199", menu);
 		Assert.True(PelriBexEngine.Instance.GameStore.PlayerOwnsProduct("classic_purchasepack"));
 

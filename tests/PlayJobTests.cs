@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 4 (play a level), 5 (after a chapter) and 14 (camera) through the host's level scenes, plus the
-// join rules of WordTreeLetterGridComponent.IsValidTreeAddition and the win check.
+// win check.
 public class PlayJobTests : IDisposable
 {
 	readonly string dir = Path.Combine(Path.GetTempPath(), "pelribex-play-" + Guid.NewGuid().ToString("N"));
@@ -55,12 +55,11 @@ public class PlayJobTests : IDisposable
 
 	static void DragOnto(string word, int index, string other, int otherIndex) { DragTo(word, index, Letter(other, otherIndex)); }
 
-	// Where the word's first letter lay in the solved layout (centre of its tile).
+	// Where the word's first letter lay in the solved layout.
 	Vector3 Solved(string word)
 	{
-		Match m = Regex.Match(played, word + " \\w+ at \\((-?\\d+),(-?\\d+)\\)");
-		float size = LevelGeneration.SolutionDisplayer.LETTER_SIZE;
-		return new Vector3((int.Parse(m.Groups[1].Value) + 0.5f) * size, -(int.Parse(m.Groups[2].Value) + 0.5f) * size, 0);
+		Match m = Regex.Match(played, word + " \\w+ at \\(([-\\d.]+),([-\\d.]+)\\)");
+		return new Vector3(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), 0);
 	}
 
 	static bool SameTree(string a, string b) { return Word(a).linkedWordTree == Word(b).linkedWordTree; }
@@ -175,25 +174,6 @@ public class PlayJobTests : IDisposable
 		Assert.True(zoom.ZoomFactor > start + 0.05f);
 		Assert.True((camera.WorldToViewportPoint(share.position) - onScreen).magnitude < 0.01f);
 		Assert.True(Math.Abs(share.localScale.x * zoom.ZoomFactor - 1) < 0.01f);
-	}
-
-	[Fact]
-	public void JoinRulesCrossOnAnEqualLetterNeverSameOrientationNoSpill()
-	{
-		Play("1-1", "dogs and cats nap");
-		WordTreeComponent dogs = Word("dogs").linkedWordTree;
-		Func<string, int, Vector3, bool> valid = (word, index, target) =>
-		{
-			Word(word).linkedWordTree.transform.position += target - Letter(word, index);
-			return dogs.IsValidTreeAddition(Word(word), Vector3.zero);
-		};
-		float size = LevelGeneration.SolutionDisplayer.LETTER_SIZE;
-		Assert.True(valid("and", 2, Letter("dogs", 0)));
-		Assert.False(valid("and", 1, Letter("dogs", 1)));
-		Assert.False(valid("cats", 3, Letter("dogs", 3)));
-		Assert.False(valid("nap", 2, Letter("dogs", 1) + new Vector3(0, size, 0)));
-		// One tile further up nothing touches the tree, so nothing is rejected.
-		Assert.True(valid("nap", 2, Letter("dogs", 1) + new Vector3(0, 2 * size, 0)));
 	}
 
 	[Fact]

@@ -1,8 +1,8 @@
 // Stand-in for the CUDLR debug console plug-in, not the plug-in: no web server. It finds every
-// static method marked [Command] in this assembly; Console.Run(line) runs a typed line "name arg...":
-// a command marked runOnMainThread is queued as a QueuedCommand and runs at the next Console.Update()
-// (the frame loop calls it once a frame), others run at once. "help" lists the commands, an unknown
-// name is answered. Everything Log printed is kept in Console.Output and goes to Debug.Log.
+// static method marked [Command] in this assembly; Console.Run(line) takes a typed line "name arg...":
+// the command (all the game's are marked runOnMainThread) is queued as a QueuedCommand and runs at
+// the next Console.Update() (the frame loop calls it once a frame). "help" lists the commands, an
+// unknown name is answered. Log goes to Debug.Log.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -14,29 +14,22 @@ namespace CUDLR
 	{
 		public string m_command;
 		public string m_help;
-		public bool m_runOnMainThread;
 		public MethodInfo m_method;
 
 		public CommandAttribute(string cmd, string help, bool runOnMainThread = true)
 		{
 			m_command = cmd;
 			m_help = help;
-			m_runOnMainThread = runOnMainThread;
 		}
 	}
 
 	public static class Console
 	{
-		public static readonly List<string> Output = new List<string>();
 		private static readonly Queue<QueuedCommand> mainThreadQueue = new Queue<QueuedCommand>();
 		private static SortedDictionary<string, CommandAttribute> commands;
 
 		public static void Log(string text)
 		{
-			lock (Output)
-			{
-				Output.Add(text);
-			}
 			Debug.Log(text);
 		}
 
@@ -67,34 +60,15 @@ namespace CUDLR
 			QueuedCommand queued = new QueuedCommand();
 			queued.command = command;
 			queued.args = words[1..];
-			if (command.m_runOnMainThread)
-			{
-				lock (mainThreadQueue)
-				{
-					mainThreadQueue.Enqueue(queued);
-				}
-			}
-			else
-			{
-				Execute(queued);
-			}
+			mainThreadQueue.Enqueue(queued);
 		}
 
 		/// Runs the main-thread commands queued since the last call.
 		public static void Update()
 		{
-			while (true)
+			while (mainThreadQueue.Count > 0)
 			{
-				QueuedCommand queued;
-				lock (mainThreadQueue)
-				{
-					if (mainThreadQueue.Count == 0)
-					{
-						return;
-					}
-					queued = mainThreadQueue.Dequeue();
-				}
-				Execute(queued);
+				Execute(mainThreadQueue.Dequeue());
 			}
 		}
 

@@ -1,8 +1,8 @@
 // Stand-in for the engine's legacy animation (UnityEngine), not the engine: clips are placeholders
 // with a name and a length; a state plays for its length (at its speed, backwards when the speed is
-// negative) and then stops and rewinds to 0. A clip may key the animated object's local position,
-// rotation (Euler degrees) or scale with two keys, at 0 and at its length: while playing (and at
-// Sample) the value is sampled linearly at the state's time; the last key stays once it ends.
+// negative) and then stops and rewinds to 0. A clip may key the animated object's local rotation
+// (Euler degrees) with two keys, at 0 and at its length: while playing (and at Sample) the value is
+// sampled linearly at the state's time; the last key stays once it ends.
 // Prefabs list an Animation's clips in its `clips` field; `clip` is the default clip. A clip's
 // `events` are sent (SendMessage to the Animation's object) when a forward play reaches their time.
 using System.Collections.Generic;
@@ -13,14 +13,12 @@ namespace UnityEngine
 	{
 		public float length;
 		public AnimationEvent[] events = new AnimationEvent[0];
-		public Vector3[] localPosition, localRotation, localScale;
+		public Vector3[] localRotation;
 
 		internal void SampleAt(Transform t, float time)
 		{
 			float f = length > 0f ? time / length : 1f;
-			if (localPosition != null) t.localPosition = Vector3.Lerp(localPosition[0], localPosition[1], f);
 			if (localRotation != null) t.localRotation = Quaternion.Euler(Vector3.Lerp(localRotation[0], localRotation[1], f));
-			if (localScale != null) t.localScale = Vector3.Lerp(localScale[0], localScale[1], f);
 		}
 	}
 
@@ -163,7 +161,7 @@ namespace UnityEngine
 			Sample();
 			foreach (KeyValuePair<float, string> e in dueEvents.ToArray())
 				if (e.Key <= Time.time + 0.0001f && dueEvents.Remove(e))
-					gameObject.SendMessage(e.Value, SendMessageOptions.DontRequireReceiver);
+					gameObject.SendMessage(e.Value, null, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public void Sample()

@@ -22,11 +22,6 @@ namespace UnityEngine
 			startedAt = Time.time;
 		}
 
-		public void Stop()
-		{
-			playing = false;
-		}
-
 		public bool isPlaying
 		{
 			get { return playing && clip != null && (loop || Time.time - startedAt < clip.length); }

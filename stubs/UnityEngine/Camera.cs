@@ -7,13 +7,8 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 5f;   // half the view height in world units
 		public float nearClipPlane = 0.3f;
-		float aspectOverride;                 // 0: follow the screen
 
-		public float aspect
-		{
-			get { return aspectOverride > 0f ? aspectOverride : (float)pixelWidth / pixelHeight; }
-			set { aspectOverride = value; }
-		}
+		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 
@@ -26,7 +21,7 @@ namespace UnityEngine
 				foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
 				{
 					Camera c = (Camera)o;
-					if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
+					if (!c.enabled) continue;
 					if (c.CompareTag("MainCamera")) return c;
 					if (first == null) first = c;
 				}

@@ -61,16 +61,6 @@ namespace UnityEngine
 		{
 			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -104,24 +94,17 @@ namespace UnityEngine
 		/// Runs the routine up to its first yield now; the frame loop resumes it.
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return EngineHost.StartCoroutine(this, routine, null);
+			return EngineHost.StartCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			IEnumerator routine = EngineHost.Call(this, methodName, value) as IEnumerator;
-			return routine == null ? null : EngineHost.StartCoroutine(this, routine, methodName);
-		}
-
-		/// Stops the coroutines started by this name (StartCoroutine(string)).
+		/// Stops only coroutines started by this name; none is (StartCoroutine(string) is not called).
 		public void StopCoroutine(string methodName)
 		{
-			EngineHost.StopCoroutines(this, methodName);
 		}
 
 		public void StopAllCoroutines()
 		{
-			EngineHost.StopCoroutines(this, null);
+			EngineHost.StopCoroutines(this);
 		}
 
 		public void Invoke(string methodName, float time)
@@ -133,29 +116,19 @@ namespace UnityEngine
 		{
 			EngineHost.CancelInvokes(this, methodName);
 		}
-
-		public void CancelInvoke()
-		{
-			EngineHost.CancelInvokes(this, null);
-		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done, endOfFrame;
 		internal int resumeFrame;
 		internal float wakeTime;
 		internal Coroutine waitFor;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 
@@ -165,7 +138,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 }

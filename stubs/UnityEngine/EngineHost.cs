@@ -173,7 +173,7 @@ namespace UnityEngine
 						IEnumerator routine = Call(c, "Start", null) as IEnumerator;
 						if (routine != null && c is MonoBehaviour)
 						{
-							StartCoroutine((MonoBehaviour)c, routine, null);
+							StartCoroutine((MonoBehaviour)c, routine);
 						}
 					}
 				}
@@ -213,7 +213,7 @@ namespace UnityEngine
 				}
 				if (!active && c is MonoBehaviour)
 				{
-					StopCoroutines((MonoBehaviour)c, null);
+					StopCoroutines((MonoBehaviour)c);
 				}
 			}
 			foreach (Transform child in go.transform.children.ToArray())
@@ -298,19 +298,19 @@ namespace UnityEngine
 			c.destroyed = true;
 			if (c is MonoBehaviour)
 			{
-				StopCoroutines((MonoBehaviour)c, null);
+				StopCoroutines((MonoBehaviour)c);
 				CancelInvokes((MonoBehaviour)c, null);
 			}
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			routines.Add(co);
 			Advance(co);
 			return co;
@@ -352,7 +352,7 @@ namespace UnityEngine
 			}
 			else if (yielded is IEnumerator)
 			{
-				co.waitFor = StartCoroutine(co.owner, (IEnumerator)yielded, null);
+				co.waitFor = StartCoroutine(co.owner, (IEnumerator)yielded);
 			}
 		}
 
@@ -376,11 +376,11 @@ namespace UnityEngine
 			routines.RemoveAll(co => co.done);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in routines)
 			{
-				if (ReferenceEquals(co.owner, owner) && (methodName == null || co.methodName == methodName))
+				if (ReferenceEquals(co.owner, owner))
 				{
 					co.done = true;
 				}

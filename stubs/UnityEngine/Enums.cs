@@ -4,13 +4,12 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer
+		WindowsPlayer, IPhonePlayer, Android
 	}
 
 	public enum SystemLanguage
 	{
-		Arabic, Chinese, Dutch, English, French, German, Italian, Japanese, Korean, Portuguese,
-		Russian, Spanish, Swedish, Unknown
+		English
 	}
 
 	public enum SendMessageOptions

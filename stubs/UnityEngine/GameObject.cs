@@ -15,7 +15,6 @@ namespace UnityEngine
 		private readonly Transform ownTransform;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject(string name)
 		{
@@ -167,11 +166,6 @@ namespace UnityEngine
 					Collect(child.gameObject, found, true, includeInactive);
 				}
 			}
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		/// Calls the method (any visibility, with no parameter or one taking `value`) on every script.

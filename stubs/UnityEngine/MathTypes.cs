@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
@@ -54,18 +53,6 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
-		public bool Intersects(Bounds o)
-		{
-			Vector3 lo = min, hi = max, olo = o.min, ohi = o.max;
-			return lo.x <= ohi.x && olo.x <= hi.x && lo.y <= ohi.y && olo.y <= hi.y && lo.z <= ohi.z && olo.z <= hi.z;
-		}
-		public void Encapsulate(Vector3 p) { Encapsulate(new Bounds(p, Vector3.zero)); }
-		public void Encapsulate(Bounds o)
-		{
-			Vector3 lo = Vector3.Min(min, o.min), hi = Vector3.Max(max, o.max);
-			center = (lo + hi) * 0.5f;
-			size = hi - lo;
-		}
 		public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
 	}
 
@@ -73,7 +60,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
 		public const float Infinity = float.PositiveInfinity;
 
 		public static float Abs(float f) { return Math.Abs(f); }
@@ -94,9 +80,8 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		// Integers: max excluded (and min returned when max <= min). Floats: both ends included.
+		// max excluded (and min returned when max <= min).
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 	}
 
 	public struct Keyframe
@@ -108,15 +93,12 @@ namespace UnityEngine
 	// Placeholder curve: evaluates straight lines between its keys (tangents are not kept).
 	public class AnimationCurve
 	{
-		Keyframe[] keyList = new Keyframe[0];
+		Keyframe[] keyList;
 
-		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] keys)
 		{
-			get { return (Keyframe[])keyList.Clone(); }
-			set { keyList = (Keyframe[])value.Clone(); Array.Sort(keyList, (p, q) => p.time.CompareTo(q.time)); }
+			keyList = keys;
+			Array.Sort(keyList, (p, q) => p.time.CompareTo(q.time));
 		}
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)

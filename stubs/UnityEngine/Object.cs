@@ -93,7 +93,7 @@ namespace UnityEngine
 			return found.Length > 0 ? found[0] : null;
 		}
 
-		/// Objects (and components of objects) active in the scene; the array's element type is `type`.
+		/// Components of objects active in the scene; the array's element type is `type`.
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -103,10 +103,6 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (type.IsInstanceOfType(go))
-				{
-					found.Add(go);
-				}
 				foreach (Component c in go.components)
 				{
 					if (type.IsInstanceOfType(c))
@@ -115,7 +111,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			Array result = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+			Array result = Array.CreateInstance(type, found.Count);
 			for (int i = 0; i < found.Count; i++)
 			{
 				result.SetValue(found[i], i);
@@ -129,13 +125,7 @@ namespace UnityEngine
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			GameObject source = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if (source == null)
-			{
-				Object clone = (Object)original.MemberwiseClone();
-				clone.id = ++nextId;
-				return clone;
-			}
+			GameObject source = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = CopyTree(source, null, map);
 			copy.name = source.name + "(Clone)";
@@ -152,14 +142,13 @@ namespace UnityEngine
 			{
 				EngineHost.ActiveChanged(copy, true);
 			}
-			return original is Component ? map[original] : copy;
+			return copy;
 		}
 
 		private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject go = new GameObject(source.name);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.selfActive = source.activeSelf;
 			map[source] = go;
 			map[source.transform] = go.transform;

@@ -17,7 +17,6 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center = Vector3.zero;
 
 		// The world-aligned box around the eight corners of the (scaled, rotated) box.
 		public override Bounds bounds
@@ -27,7 +26,7 @@ namespace UnityEngine
 				Vector3 lo = Vector3.zero, hi = Vector3.zero;
 				for (int i = 0; i < 8; i++)
 				{
-					Vector3 p = transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
+					Vector3 p = transform.TransformPoint(Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
 					lo = i == 0 ? p : Vector3.Min(lo, p);
 					hi = i == 0 ? p : Vector3.Max(hi, p);
 				}
@@ -39,9 +38,8 @@ namespace UnityEngine
 	[System.Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeAll = 126
 	}
 
 	public class Rigidbody : Component
@@ -60,7 +58,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 		public Transform transform { get { return collider.transform; } }
 	}
@@ -75,7 +72,7 @@ namespace UnityEngine
 			foreach (Object o in Object.FindObjectsOfType(typeof(BoxCollider)))
 			{
 				BoxCollider b = (BoxCollider)o;
-				if (b.enabled && b.gameObject != null && b.gameObject.activeInHierarchy) boxes.Add(b);
+				if (b.enabled) boxes.Add(b);
 			}
 			return boxes;
 		}
@@ -105,7 +102,6 @@ namespace UnityEngine
 				RaycastHit h = new RaycastHit();
 				h.collider = b;
 				h.distance = near;
-				h.point = ray.origin + ray.direction * near;
 				hits.Add(h);
 			}
 			hits.Sort((p, q) => p.distance.CompareTo(q.distance));

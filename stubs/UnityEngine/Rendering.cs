@@ -42,13 +42,10 @@ namespace UnityEngine
 		public bool enableEmission = true;
 	}
 
-	public class Texture : Object
+	public class Texture2D : Object
 	{
 		public int width, height;
-	}
 
-	public class Texture2D : Texture
-	{
 		public Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}

@@ -1,7 +1,7 @@
 // Stand-in for the engine's Resources and TextAsset (UnityEngine), not the engine: Load(name) reads
-// <Root>/<name>.prefab (JSON, see notes/CONTRACT.md) into a cached template GameObject that is not part
-// of the scene (Instantiate makes live copies), any other <Root>/<name>.<ext> into a TextAsset,
-// and gives null when there is no such file.
+// <Root>/<name>.prefab (JSON: objects with name, tag, active, local position, components with field
+// values, children) into a cached template GameObject that is not part of the scene (Instantiate
+// makes live copies), any other <Root>/<name>.<ext> into a TextAsset, and null when there is no file.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 
 		public override string ToString()
 		{
@@ -47,10 +46,6 @@ namespace UnityEngine
 			{
 				loaded = cache[path] = Read(path);
 			}
-			if (loaded is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance))
-			{
-				return ((GameObject)loaded).GetComponent(systemTypeInstance);
-			}
 			return systemTypeInstance.IsInstanceOfType(loaded) ? loaded : null;
 		}
 
@@ -70,7 +65,6 @@ namespace UnityEngine
 			{
 				TextAsset asset = new TextAsset();
 				asset.name = Path.GetFileName(file);
-				asset.bytes = File.ReadAllBytes(found);
 				asset.text = File.ReadAllText(found);
 				return asset;
 			}
@@ -97,10 +91,6 @@ namespace UnityEngine
 				foreach (KeyValuePair<Component, JsonElement> entry in pending)
 				{
 					JsonElement value;
-					if (entry.Value.TryGetProperty("enabled", out value))
-					{
-						SetMember(entry.Key, "enabled", value, root);
-					}
 					if (entry.Value.TryGetProperty("fields", out value))
 					{
 						foreach (JsonProperty field in value.EnumerateObject())
@@ -121,10 +111,6 @@ namespace UnityEngine
 			{
 				go.tag = v.GetString();
 			}
-			if (e.TryGetProperty("layer", out v))
-			{
-				go.layer = v.GetInt32();
-			}
 			if (parent != null)
 			{
 				go.transform.SetParent(parent, false);
@@ -133,25 +119,13 @@ namespace UnityEngine
 			{
 				go.transform.localPosition = (Vector3)Convert(v, typeof(Vector3), null);
 			}
-			if (e.TryGetProperty("rotation", out v))
-			{
-				go.transform.localRotation = Quaternion.Euler((Vector3)Convert(v, typeof(Vector3), null));
-			}
-			if (e.TryGetProperty("scale", out v))
-			{
-				go.transform.localScale = (Vector3)Convert(v, typeof(Vector3), null);
-			}
 			if (e.TryGetProperty("components", out v))
 			{
 				foreach (JsonElement c in v.EnumerateArray())
 				{
 					string typeName = c.GetProperty("type").GetString();
 					Type type = EngineHost.FindType(typeName);
-					if (typeName == "Transform")
-					{
-						pending.Add(new KeyValuePair<Component, JsonElement>(go.transform, c));
-					}
-					else if (type == null || !typeof(Component).IsAssignableFrom(type))
+					if (type == null || !typeof(Component).IsAssignableFrom(type))
 					{
 						Debug.LogError("Prefab " + go.name + ": no component type " + typeName);
 					}
@@ -200,15 +174,13 @@ namespace UnityEngine
 		{
 			switch (v.ValueKind)
 			{
-				case JsonValueKind.Null:
-					return null;
 				case JsonValueKind.True:
 				case JsonValueKind.False:
 					return v.GetBoolean();
 				case JsonValueKind.Number:
-					return type.IsEnum ? Enum.ToObject(type, v.GetInt32()) : System.Convert.ChangeType(v.GetDouble(), type == typeof(object) ? typeof(double) : type, CultureInfo.InvariantCulture);
+					return System.Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
 				case JsonValueKind.String:
-					return type.IsEnum ? Enum.Parse(type, v.GetString()) : type == typeof(char) ? v.GetString()[0] : System.Convert.ChangeType(v.GetString(), type == typeof(object) ? typeof(string) : type, CultureInfo.InvariantCulture);
+					return type.IsEnum ? Enum.Parse(type, v.GetString()) : v.GetString();
 				case JsonValueKind.Array:
 					return ConvertArray(v, type, root);
 			}

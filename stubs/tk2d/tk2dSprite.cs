@@ -55,13 +55,12 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 /// How pixels map to world units: `height` pixels fill an orthographic camera of size `orthoSize`.
 public class tk2dSpriteCollectionSize
 {
-	public float orthoSize = 1, width = 1, height = 1;
+	public float orthoSize = 1, height = 1;
 
 	public static tk2dSpriteCollectionSize ForResolution(float orthoSize, float width, float height)
 	{
 		tk2dSpriteCollectionSize s = new tk2dSpriteCollectionSize();
 		s.orthoSize = orthoSize;
-		s.width = width;
 		s.height = height;
 		return s;
 	}

@@ -1,7 +1,7 @@
 // Stand-in for the 2D toolkit's UI (tk2dUIItem, tk2dUIDragItem, tk2dUISoundItem, tk2dUIManager),
 // not the toolkit. Nothing polls input: the host drives the items.
 //   press:   item.SimulateDown()         -> OnDown + SendMessageOnDownMethodName
-//   release: item.SimulateUpAndClick()   -> (released over the item) OnUp, OnClick, OnRelease + messages
+//   release: item.SimulateUpAndClick()   -> (released over the item) up message, OnClick, OnRelease + messages
 //            item.Release()              -> (released elsewhere / cancelled) OnRelease + message only
 //   A press or release of an item also reaches its parent item (the nearest tk2dUIItem above it,
 //   found by UpdateParent), child first. Disabled or inactive items take no press.
@@ -18,14 +18,11 @@ public class tk2dUIItem : MonoBehaviour
 	public string SendMessageOnReleaseMethodName = "";
 
 	public event System.Action OnDown;
-	public event System.Action OnUp;
 	public event System.Action OnClick;
 	public event System.Action OnRelease;
 
 	private tk2dUIItem parentUIItem;
 	private bool isPressed;
-
-	public bool IsPressed { get { return isPressed; } }
 
 	protected void Start()
 	{
@@ -75,7 +72,7 @@ public class tk2dUIItem : MonoBehaviour
 		isPressed = false;
 		if (overItem)
 		{
-			Send(OnUp, SendMessageOnUpMethodName);
+			Send(null, SendMessageOnUpMethodName);
 			Send(OnClick, SendMessageOnClickMethodName);
 		}
 		Send(OnRelease, SendMessageOnReleaseMethodName);
@@ -103,8 +100,6 @@ public class tk2dUIDragItem : MonoBehaviour
 {
 	public tk2dUIItem uiItem;
 	private bool isDragging;
-
-	public bool IsDragging { get { return isDragging; } }
 
 	protected void Start()
 	{
@@ -140,15 +135,12 @@ public class tk2dUIDragItem : MonoBehaviour
 	}
 }
 
-/// Plays its clips, while enabled, when its uiItem (default: the item on its own object) is used,
-/// through an AudioSource on its object.
+/// Plays its click clip, while enabled, when its uiItem (default: the item on its own object) is
+/// clicked, through an AudioSource on its object.
 public class tk2dUISoundItem : MonoBehaviour
 {
 	public tk2dUIItem uiItem;
-	public AudioClip downButtonSound;
-	public AudioClip upButtonSound;
 	public AudioClip clickButtonSound;
-	public AudioClip releaseButtonSound;
 
 	protected void Start()
 	{
@@ -156,10 +148,7 @@ public class tk2dUISoundItem : MonoBehaviour
 		{
 			uiItem = GetComponent<tk2dUIItem>();
 		}
-		uiItem.OnDown += () => Play(downButtonSound);
-		uiItem.OnUp += () => Play(upButtonSound);
 		uiItem.OnClick += () => Play(clickButtonSound);
-		uiItem.OnRelease += () => Play(releaseButtonSound);
 	}
 
 	private void Play(AudioClip clip)
