@@ -136,12 +136,14 @@ namespace PelriBex.Host
 			if (fasebook != null)
 			{
 				FasebookFriend friend = fasebook.GetCurrentFriend();
-				EndingWordAnimator ending = Object.FindObjectOfType(typeof(EndingWordAnimator)) as EndingWordAnimator;
+				// The ending word animator's object stays hidden until the level is done; the scene manager links it.
+				SceneManagerComponent manager = Object.FindObjectOfType(typeof(SceneManagerComponent)) as SceneManagerComponent;
+				EndingWordAnimator ending = manager == null ? null : manager.linkedEndingWordAnimator;
 				GameObject attribution = ending == null ? null : ending.AttributionGameObject;
 				Transform icons = attribution == null ? null : attribution.transform.FindChild("AttributionIconContainer");
 				s += "\nfriend puzzle: " + (friend == null ? "no friend" : "friend " + friend.id + " " + friend.name + ", status \"" + friend.Status + "\"")
 					+ ", loading object " + (fasebook.loadingFacebookUpdatesGameObject == null ? "gone" : "shown")
-					+ (attribution == null ? ", no attribution" : ", attribution \"" + attribution.transform.FindChild("AttributionText").GetComponent<TextMesh>().text + "\" with "
+					+ (attribution == null ? ", no attribution" : ", attribution \"" + attribution.transform.FindChild("AttributionText").GetComponent<TextMesh>().text + "\" " + (ending.AttributionFinishedAnimatingIn ? "shown" : "hidden") + " with "
 					+ (icons != null && icons.childCount > 0 ? "picture " + icons.GetChild(0).GetComponent<tk2dSprite>().spriteName : "no picture"));
 			}
 			return s;

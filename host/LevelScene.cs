@@ -186,12 +186,16 @@ namespace PelriBex.Host
 			Add<tk2dSprite>(watermark, s => s.spriteName = "ScreenshotWatermark");
 			watermark.SetActive(false);
 
+			// The transition clips play on their own object; the ending word animator's object is the passage
+			// background, hidden until the level is done, whose clip's end event shows the attribution.
+			Animation endingAnimations = Add<Animation>(Root("LevelTransition"), a => a.clips.AddRange(new AnimationClip[] { Clip("LevelTransitionIn", 1f), Clip("LevelTransitionOut", 1f) }));
 			GameObject ending = Root("EndingWordAnimator");
-			Animation endingAnimations = Add<Animation>(ending, a => a.clips.AddRange(new AnimationClip[] { Clip("LevelTransitionIn", 1f), Clip("LevelTransitionOut", 1f) }));
+			ending.transform.position = new Vector3(0, 0, 10);
 			Add<AudioSource>(ending, a => a.clip = Sound("PassageRevealed"));
-			GameObject passageBackground = Child(ending, "FinalPassageBackground", 0, 0, 10);
-			Add<tk2dSprite>(passageBackground, s => s.spriteName = "FinalPassageBackground");
-			Animation passageAnimation = Add<Animation>(passageBackground, a => a.clip = Clip("FinalPassageBackgroundIn", 1f));
+			Add<tk2dSprite>(ending, s => s.spriteName = "FinalPassageBackground");
+			AnimationClip passageIn = Clip("FinalPassageBackgroundIn", 1f);
+			passageIn.events = new AnimationEvent[] { new AnimationEvent { functionName = "PlayAttributionAnimationIn", time = passageIn.length } };
+			Animation passageAnimation = Add<Animation>(ending, a => a.clip = passageIn);
 			manager.linkedEndingWordAnimator = Add<EndingWordAnimator>(ending, e =>
 			{
 				e.linkedSceneManagerComponent = manager;

@@ -37,9 +37,11 @@ public class FacebookJobTests : IDisposable
 
 	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
 
+	static EndingWordAnimator Ending() { return Find<SceneManagerComponent>().linkedEndingWordAnimator; }
+
 	static Transform PictureHolder()
 	{
-		return Find<EndingWordAnimator>().AttributionGameObject.transform.FindChild("AttributionIconContainer");
+		return Ending().AttributionGameObject.transform.FindChild("AttributionIconContainer");
 	}
 
 	[Fact]
@@ -55,8 +57,16 @@ public class FacebookJobTests : IDisposable
 		List<string> words = SolutionDisplayer.GetAllWordComponents(null).Select(w => w.wordString).ToList();
 		Assert.True(words.Count >= 2 && words.All(w => Cat.Split(' ').Contains(w)));
 		Assert.NotNull(GameObject.Find(BoundingShape.BOUNDING_SHAPE_GAMEOBJECT_NAME));
-		Assert.Equal("Bob Ray", Find<EndingWordAnimator>().AttributionGameObject.transform.FindChild("AttributionText").GetComponent<TextMesh>().text);
+		Assert.Equal("Bob Ray", Ending().AttributionGameObject.transform.FindChild("AttributionText").GetComponent<TextMesh>().text);
 		Assert.Equal(1, PictureHolder().childCount);
+		// The attribution shows once the closing passage is in, and the auto zoom widens to frame it.
+		Assert.False(Ending().AttributionGameObject.activeSelf);
+		Host.Run("console beatlevel", "wait 10");
+		Assert.True(Ending().AttributionGameObject.activeSelf && Ending().AttributionFinishedAnimatingIn);
+		foreach (Transform part in Ending().AttributionGameObject.transform)
+		{
+			Assert.True(Find<AutoZoomCameraComponent>().GetObjectMostOutsideBound(part.gameObject) < 0, part.name);
+		}
 
 		Host.Run("scene FacebookEmptyLevel");
 		Assert.Equal(FacebookScenes.NoFriendStatuses, Application.loadedLevelName);

@@ -4,7 +4,8 @@
 // (Euler degrees) with two keys, at 0 and at its length: while playing (and at Sample) the value is
 // sampled linearly at the state's time; the last key stays once it ends.
 // Prefabs list an Animation's clips in its `clips` field; `clip` is the default clip. A clip's
-// `events` are sent (SendMessage to the Animation's object) when a forward play reaches their time.
+// `events` are sent (SendMessage to the Animation's object) when a forward play reaches their time; one
+// whose method returns IEnumerator runs as a coroutine.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -401,9 +401,10 @@ namespace UnityEngine
 		internal static bool Send(Component c, string name, object arg)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name, arg);
-			if (m != null)
+			// A message (or animation event) whose method returns IEnumerator runs as a coroutine.
+			if (m != null && Invoke(c, m, arg) is IEnumerator routine && c is MonoBehaviour)
 			{
-				Invoke(c, m, arg);
+				StartCoroutine((MonoBehaviour)c, routine);
 			}
 			return m != null;
 		}
