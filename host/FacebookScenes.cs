@@ -23,9 +23,6 @@ namespace PelriBex.Host
 		{
 			// The level scene's parts; Fasebook lays out the level from a status once the scene starts.
 			LevelScene.BuildScaffolding();
-			GameObject title = Root("LevelName");
-			Add<TextMesh>(title);
-			Add<SetTextToLevelNameOnStart>(title);
 			GameObject loading = Root("LoadingFacebookUpdates");
 			Add<TextMesh>(loading, t => t.text = "Loading your friends' updates...");
 			Add<Fasebook>(Root("Fasebook"), f => f.loadingFacebookUpdatesGameObject = loading);

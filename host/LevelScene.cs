@@ -134,7 +134,7 @@ namespace PelriBex.Host
 	/// level progress manager (tag LevelProgressManager), the word tree data manager and word layer, the
 	/// ending word animator (transition clips, passage background, pause button, watermark), the bounding
 	/// conditions manager, the level information with its theme, lights and music, the tk2dCamera with
-	/// auto and pinch zoom, and the share button. Roots come from Scenes.Root; the caller lays out words.
+	/// auto and pinch zoom, the share button and the level title. Roots come from Scenes.Root; the caller lays out words.
 	public static class LevelScene
 	{
 		public static SceneManagerComponent BuildScaffolding()
@@ -222,6 +222,10 @@ namespace PelriBex.Host
 				c.postScreenshotToFacebookDoneGameObject = Child(share, "Done");
 			});
 			Add<UneffectedByCameraPosition>(share, u => u.linkedCameraToTrack = zoomCamera);
+
+			GameObject title = Root("LevelName");
+			Add<TextMesh>(title);
+			Add<SetTextToLevelNameOnStart>(title);
 
 			GameObject levelInformation = Root("UniqueLevelInformation");
 			AudioSource music = Add<AudioSource>(Child(levelInformation, "BackgroundMusic"), a => a.loop = true);

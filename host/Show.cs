@@ -1,4 +1,4 @@
-// `show`: what a run can read of the game's state: the scene, the level (state, trees, words and
+// `show`: what a run can read of the game's state: the scene, the level (title, state, trees, words and
 // letters with their positions), the camera, the saved progress of every pack, chapter and level, store
 // ownership, and the engine log since the last show.
 using System;
@@ -32,6 +32,11 @@ namespace PelriBex.Host
 			BoundingConditionsManager bounds = Object.FindObjectOfType(typeof(BoundingConditionsManager)) as BoundingConditionsManager;
 			LevelData current = PlayerDataManager.API.CurrentSessionData.CurrentlyLoadedLevel;
 			s.AppendLine("session level: " + (current == null ? "none" : current.LevelSceneName));
+			SetTextToLevelNameOnStart title = Object.FindObjectOfType(typeof(SetTextToLevelNameOnStart)) as SetTextToLevelNameOnStart;
+			if (title != null)
+			{
+				s.AppendLine("title: " + title.GetComponent<TextMesh>().text);
+			}
 			if (level != null)
 			{
 				s.AppendLine("level: " + level.CurrentLevelState + (bounds == null ? "" : ", words in bounds: " + YesNo(bounds.AreWordsInBounds())));

@@ -91,6 +91,7 @@ public class MenuJobTests : IDisposable
 		Host.Run("tap Level1");
 		Assert.Equal("Level-2-1", Application.loadedLevelName);
 		Assert.Equal("Level-2-1", PlayerDataManager.API.CurrentSessionData.CurrentlyLoadedLevel.LevelSceneName);
+		Assert.Contains("title: Level 2-1", Host.Report());
 	}
 
 	[Fact]
