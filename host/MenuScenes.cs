@@ -1,4 +1,4 @@
-// The menu scenes: the chapter select screen (one LevelPackPanel per pack, the store panel, the sound
+// The menu scenes: the chapter select screen (one LevelPackPanel per pack, a store panel per pack, the sound
 // button, rate and link buttons), the level select screen that lists the chapter handed on by a chapter
 // button (PersistantDataPrefabComponent), and the free-levels screen (watch an ad or buy the pack).
 // A chapter button's "ChapterSelected" clip ends with an animation event calling LoadLevel (prefab).
@@ -23,6 +23,7 @@ namespace PelriBex.Host
 			MainCamera(20);
 			Add<LevelPackSelectionComponent>(Root("LevelPacks"));
 			StorePanel(0, -14);
+			StorePanel(14, -14, "ExtraStorePanel", "extra_purchasepack");
 
 			GameObject audioButton = Root("AudioButton");
 			audioButton.transform.position = new Vector3(-20, 12, 0);
@@ -117,11 +118,16 @@ namespace PelriBex.Host
 			});
 		}
 
-		private static void StorePanel(float x, float y)
+		/// A store panel; with no product it sells the panel's default one.
+		private static void StorePanel(float x, float y, string name = "StorePanel", string product = null)
 		{
-			GameObject store = Root("StorePanel");
+			GameObject store = Root(name);
 			store.transform.position = new Vector3(x, y, 0);
-			MenuParts.Add(Add<StorePanelComponent>(store, s => s.Price = Add<TextMesh>(Child(store, "Price", 0, 2))));
+			MenuParts.Add(Add<StorePanelComponent>(store, s =>
+			{
+				s.Price = Add<TextMesh>(Child(store, "Price", 0, 2));
+				s.purchaseInfoID = product ?? s.purchaseInfoID;
+			}));
 			Button(Child(store, "BuyButton", -4, 0), store, "BuyItem");
 			Button(Child(store, "RestoreButton", 4, 0), store, "RestoreItem");
 		}
