@@ -132,7 +132,7 @@ namespace PelriBex.Host
 
 	/// The parts every level scene holds, linked as that scene holds them: the scene manager with the
 	/// level progress manager (tag LevelProgressManager), the word tree data manager and word layer, the
-	/// ending word animator (transition clips, passage background, pause button, watermark), the bounding
+	/// level transition clips, the ending word animator (on the passage background; pause button, watermark), the bounding
 	/// conditions manager, the level information with its theme, lights and music, the tk2dCamera with
 	/// auto and pinch zoom, the share button and the level title. Roots come from Scenes.Root; the caller lays out words.
 	public static class LevelScene
