@@ -266,7 +266,7 @@ namespace PelriBex.Host
 		}
 
 		/// Press and release on the item, the mouse on the given world point.
-		internal static void Tap(tk2dUIItem item, Vector3 world)
+		public static void Tap(tk2dUIItem item, Vector3 world)
 		{
 			Vector3 screen = ScreenPoint(world);
 			Input.SetMouse(screen, true);

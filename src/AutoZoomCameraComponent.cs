@@ -58,7 +58,8 @@ public class AutoZoomCameraComponent : MonoBehaviour
 	public SceneManagerComponent linkedSceneManagerComponent;
 
 	/// <summary>
-	/// Added to both values of each attribution child, so a child counts 0.05 viewport further out.
+	/// Added to each attribution child's outside value and taken from its inside value, so a child
+	/// counts 0.05 viewport further out.
 	/// A child at x 0.97 gives -0.03 + 0.05 = 0.02, which is above the tolerance, so the camera
 	/// zooms out.
 	/// </summary>
@@ -110,7 +111,7 @@ public class AutoZoomCameraComponent : MonoBehaviour
 				for (int i = 0; i < attributionParent.transform.childCount; ++i)
 				{
 					GameObject iterateChild = attributionParent.transform.GetChild(i).gameObject;
-					float thisMostIn = GetObjectMostInsideBound(iterateChild) + attributionPadding;
+					float thisMostIn = GetObjectMostInsideBound(iterateChild) - attributionPadding;
 					float thisMostOut = GetObjectMostOutsideBound(iterateChild) + attributionPadding;
 
 					if (thisMostOut > mostOut)

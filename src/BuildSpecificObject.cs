@@ -27,8 +27,8 @@ public class BuildSpecificObject : MonoBehaviour
 	protected void updateVisibility(){
 		bool enableThis = true;
 			
-		// Only the Android flag is checked; the iOS and Amazon flags have no effect.
-		if(!ShowOnAndroid){
+		// iOS follows its own flag; every other platform follows the Android flag.
+		if(Application.platform == RuntimePlatform.IPhonePlayer ? !ShowOnIOS : !ShowOnAndroid){
 			enableThis = false;
 		}
 		

@@ -164,6 +164,12 @@ public bool FinalPassageExists { get; private set; }
 			}
 		}
 		
+		// With no word to move, no callback would come; the placeholders show and the tap is taken now.
+		if (numberOfWordsToTransition == 0)
+		{
+			OnObjectReachedDestination(null);
+		}
+		
 		if (FinalPassageExists)
 		{
 			finalPassageBackgroundAnimationComponent.gameObject.SetActive(true);
@@ -257,9 +263,8 @@ public bool FinalPassageExists { get; private set; }
                 float yPosition = collider.collider.bounds.center.y;
                 float xWidth = collider.collider.bounds.extents.x;
                 float yHeight = collider.collider.bounds.extents.y;
-                // Extents are already half sizes, so halving them again tests a box a quarter of
-                // the collider's width and height.
-                if (mouseX >= xPosition- xWidth / 2 && mouseX <= xPosition + xWidth / 2 && mouseY >= yPosition - yHeight / 2 && mouseY <= yPosition + yHeight / 2) {
+                // Extents are half sizes, so this is the collider's whole box.
+                if (mouseX >= xPosition- xWidth && mouseX <= xPosition + xWidth && mouseY >= yPosition - yHeight && mouseY <= yPosition + yHeight) {
                   didCollide = true;
                 }
                 if (!didCollide) {

@@ -58,7 +58,7 @@ public class GameObjectMoveAnimationComponent : MonoBehaviour
         // cleared so the new coroutine runs.
         CancelAnimation();  // cancel any existing animation, including delayed ones
         animationCancelled = false;
-        StartCoroutine(AnimateCoroutine());
+        StartCoroutine("AnimateCoroutine");
     }
 
     private IEnumerator AnimateCoroutine()
@@ -112,8 +112,8 @@ public class GameObjectMoveAnimationComponent : MonoBehaviour
 	// this cancels a delayed animation as well
     public void CancelAnimation()
     {
-        // By-name stop only affects a coroutine started by name; the flag also ends a running move
-        // at its next frame.
+        // The move runs as a coroutine started by name, so the by-name stop ends it; the flag also
+        // ends a running move at its next frame.
         StopCoroutine("AnimateCoroutine"); // stop the previous animation ASAP
         CancelInvoke("Animate");
         animationCancelled = true;

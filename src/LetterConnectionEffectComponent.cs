@@ -17,8 +17,9 @@ public class LetterConnectionEffectComponent : MonoBehaviour {
 	
 	protected Vector3 spriteZLayerStackingOffset = new Vector3(0.0f, 0.0f, -0.01f);
 	/// <summary>
-	/// This counter is static and never reset, and it counts every sprite created. Each new sprite
-	/// is pushed 0.01 further along negative z so later sprites stack on top.
+	/// This counter is static, reset when a level's SceneWordTreeDataManagerComponent wakes, and it
+	/// counts every sprite created since. Each new sprite is pushed 0.01 further along negative z so
+	/// later sprites stack on top.
 	/// </summary>
 	public static int numEffectSprits = 0;//just for printing in editor
 	
@@ -36,7 +37,8 @@ public class LetterConnectionEffectComponent : MonoBehaviour {
 		Color newSpriteColor = linkedLetterComponent.letterSpriteBacking.color;
 		// Alpha falls linearly from high at the first letter to low at the last. With 30 and 100
 		// over 5 letters, position 0 gets 100, position 2 gets 65 and position 4 gets 30.
-		float alphaToSet = lowAlphaEffectPercent + rangeOfAlpha * ( ((float)(totalLetters-1-thisLetterPostition)) / ((float)totalLetters-1.0f));
+		// A one-letter word is its own first letter and gets high.
+		float alphaToSet = lowAlphaEffectPercent + rangeOfAlpha * (totalLetters > 1 ? ((float)(totalLetters-1-thisLetterPostition)) / ((float)totalLetters-1.0f) : 1.0f);
 		newSpriteColor.a = alphaToSet / 100.0f;
 		newEffectSpriteComponent.linkedSpriteImage.color = newSpriteColor;
 		

@@ -40,8 +40,9 @@ public class LetterContainerComponent : MonoBehaviour
 		}
 		
 		// Letters are sorted by local x so that index 0 is the leftmost letter. That index sets
-		// each connection effect's alpha and delay.
-		letterComponents = letterComponents.OrderBy(arg => arg.transform.localPosition.x).ToList();
+		// each connection effect's alpha and delay. The components follow their objects' order, so
+		// a null entry keeps its place.
+		letterComponents = letterGameObjects.OrderBy(arg => arg.transform.localPosition.x).Select(arg => arg.GetComponent<LetterComponent>()).ToList();
 		letterGameObjects = letterGameObjects.OrderBy(arg => arg.transform.localPosition.x).ToList();
 	}
 	

@@ -142,14 +142,14 @@ public class ListSnapper : MonoBehaviour
 		{
 			startPos = chunkParent.transform.position;
 			endPos   = startPos;
-			// Moves the parent so the initiator's local offset lines up with the snapper's.
-			endPos.x = transform.localPosition.x  - initiator.transform.localPosition.x; 
+			// Moves the parent by the world distance from the initiator to the snapper.
+			endPos.x = startPos.x + transform.position.x  - initiator.transform.position.x; 
 		} 
 		else 
 		{
 			startPos = chunkParent.transform.position;
 			endPos   = startPos;
-			endPos.y = transform.localPosition.y  - initiator.transform.localPosition.y; 
+			endPos.y = startPos.y + transform.position.y  - initiator.transform.position.y; 
 		}
 		
 		var yielder = new WaitForEndOfFrame();

@@ -151,6 +151,7 @@ public class MediaBrixAdManager : MonoBehaviour {
 		{
 			Debug.LogError ("Trying to pause or resume the application but the media brix manager is out of sync. It thinks paused = " + applicationPaused + " but we're trying to go to focused = " + pausedState);
 		}
+		applicationPaused = pausedState;
 	}
 
 	//--------------------------------------

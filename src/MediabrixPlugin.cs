@@ -1,5 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
+#if UNITY_ANDROID && !UNITY_EDITOR
+using MediabrixBridge = MediabrixPluginAndroid;
+#else
+using MediabrixBridge = MediabrixPluginEditor;
+#endif
 
 /// <summary>
 /// MediabrixPlugin wrapper class to bypass platform-dependent compiling
@@ -15,10 +20,9 @@ public class MediabrixPlugin : MonoBehaviour
 	/// </summary>
 	public static void Initialize(string url, string appId, string handlerName)
 	{
-		// Every method forwards straight to MediabrixPluginAndroid with no platform check, so this
-		// class builds only where that type exists. MediabrixPluginEditor has the same signatures
-		// with empty bodies.
-		MediabrixPluginAndroid.Initialize(url, appId, handlerName);
+		// Every method forwards to the Android plugin in an Android player build, and to
+		// MediabrixPluginEditor (same signatures, empty bodies) in the editor and other builds.
+		MediabrixBridge.Initialize(url, appId, handlerName);
 	}
 	
 	/// <summary>
@@ -28,7 +32,7 @@ public class MediabrixPlugin : MonoBehaviour
 	/// </summary>
 	public static void Load(string target, Dictionary<string, string> mbrixVars)
 	{
-		MediabrixPluginAndroid.Load(target, mbrixVars);
+		MediabrixBridge.Load(target, mbrixVars);
 	}
 	
 	/// <summary>
@@ -36,7 +40,7 @@ public class MediabrixPlugin : MonoBehaviour
 	/// </summary>
 	public static void Show(string target)
 	{
-		MediabrixPluginAndroid.Show(target);
+		MediabrixBridge.Show(target);
 	}
 	
 	/// <summary>
@@ -44,16 +48,16 @@ public class MediabrixPlugin : MonoBehaviour
 	/// </summary>
 	public static void Pause()
 	{
-		MediabrixPluginAndroid.Pause();
+		MediabrixBridge.Pause();
 	}	
 	
 	public static void Resume()
 	{
-		MediabrixPluginAndroid.Resume();
+		MediabrixBridge.Resume();
 	}
 	
 	public static void Destroy()
 	{
-		MediabrixPluginAndroid.Destroy();
+		MediabrixBridge.Destroy();
 	}
 }

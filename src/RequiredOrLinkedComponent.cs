@@ -25,7 +25,7 @@ public class RequiredOrLinkedComponent : Attribute
 		// reported as the wrong type.
 		if (fieldType.IsSubclassOf(typeof(Component)))
 		{
-			System.Object fieldValue = field.GetValue(componentInstance);
+			Component fieldValue = field.GetValue(componentInstance) as Component;
 
 			// A field that already has a value is left untouched.
 			if (fieldValue == null)

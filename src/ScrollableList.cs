@@ -289,13 +289,13 @@ public class ScrollableList : MonoBehaviour
                 }
             }
 
-            // isHandlingMouseUp is never reset, so after the first press on this list every later
-            // release anywhere re-runs this block.
+            // Only the release that ends a press on this list runs this block.
             if (Input.GetMouseButtonUp(0) && isHandlingMouseUp)
             {
+                isHandlingMouseUp = false;
                 startMousePos = Vector3.zero;
                 prevDx = 0;
-                if (IsSnappableList)
+                if (IsSnappableList && currentSnappedItem != null)
                 {
                     // On a snappable list, release snaps back to the current item, which the
                     // snapper updates through OnItemEntered during the drag.

@@ -233,8 +233,8 @@ public class WordTreeLetterGridComponent : MonoBehaviour
         {
             LetterComponent currentLetterTile = lettersFromWordToAdd[i];
 
-            // The offset is used only to build the incoming tree's letter map. The occupancy check
-            // below uses the letters' current positions without it.
+            // The offset places each letter where the join would put it, here and in the
+            // occupancy check below.
             Vector3 difference = currentLetterTile.transform.position - transform.position;
             Vector3 offsetLocalPosition = difference + offsetOfAddedWord;
 
@@ -251,7 +251,7 @@ public class WordTreeLetterGridComponent : MonoBehaviour
 
             Vector3 difference = currentLetterTile.transform.position - transform.position;
 
-            Vector2 gridIndex = GetGridIndexOfLetterBasedOnLocalPosition(difference);
+            Vector2 gridIndex = GetGridIndexOfLetterBasedOnLocalPosition(difference + offsetOfAddedWord);
 
             Logger.Log("WordTreeComponent", "Examining the position of the letter '" + currentLetterTile.letterCharacter + "' in word '" + wordToAdd.wordString + "'. It is at in '" + gridIndex + "' in the tree we're trying to connect to");
 

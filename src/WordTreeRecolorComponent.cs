@@ -44,8 +44,9 @@ public class WordTreeRecolorComponent : MonoBehaviour
 
     public void AnimateUpdateBackgroundColor(Color newColor)
     {
-        currentBackgroundColor = newColor;
+        // The coroutine reads the current colour as its start before the new one is stored.
         StartCoroutine(AnimateToNewColor(newColor));
+        currentBackgroundColor = newColor;
     }
 
     public void ImmediateUpdateBackgroundColor(Color newColor, List<WordComponent> wordsToUpdate = null)

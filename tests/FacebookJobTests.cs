@@ -100,7 +100,11 @@ public class FacebookJobTests : IDisposable
 		CyclePostScreenshotToFacebookButtonComponent button = Find<CyclePostScreenshotToFacebookButtonComponent>();
 		Assert.True(button.postScreenshotToFacebookDefaultGameObject.activeSelf);
 		account.AnswersLater = true;
-		Host.Run("tap ShareButton", "wait 1");
+		// A tap near the button's edge shares and stays in the level.
+		Transform share = GameObject.Find("ShareButton").transform;
+		Host.Tap(share.GetComponent<tk2dUIItem>(), share.position + new Vector3(1.2f, -1.2f, 0));
+		Host.Run("wait 1");
+		Assert.Equal(FacebookScenes.FacebookLevel, Application.loadedLevelName);
 		string file = Path.Combine(Application.persistentDataPath, "AZFacebookEmptyLevelScreenshot.png");
 		Assert.True(button.postScreenshotToFacebookWorkingGameObject.activeSelf);
 		byte[] bytes = File.ReadAllBytes(file);

@@ -52,6 +52,11 @@ public class ListJobTests : IDisposable
 		// A drag that starts off the list does not move it.
 		Host.Run("listdrag Shortcut1 -8 0", "wait 0.6");
 		Assert.Equal(1, list.CurrentIndex);
+		// Away from the origin an item snaps onto the snapper.
+		GameObject.Find("ScrollList").transform.position = new Vector3(5, 0, 0);
+		Host.Run("listdrag ScrollList 8 0", "wait 0.6");
+		Assert.Equal(0, list.CurrentIndex);
+		Assert.Equal(5f, GameObject.Find("Chunk1").transform.position.x, 3);
 
 		Host.Run("scene UpdatesMenu", "tap PullDownTab");
 		PullDownMenuController menu = Find<PullDownMenuController>();

@@ -71,10 +71,18 @@ public class PlayJobTests : IDisposable
 		Assert.Equal(4, Trees());
 		Assert.True(Vertical("and") && Vertical("nap") && !Vertical("dogs") && !Vertical("cats"));
 		Color before = Word("dogs").linkedWordTree.linkedWordTreeRecolorComponent.TreeColor;
-		DragOnto("and", 2, "dogs", 0);
+		Color goal = Word("and").linkedWordTree.linkedWordTreeRecolorComponent.TreeColor;
+		// A drop off the letter by less than a tile, nearer the next one, joins and snaps onto it.
+		DragTo("and", 2, Letter("dogs", 0) + new Vector3(2f, 0, 0));
 		Assert.True(SameTree("and", "dogs"));
+		Assert.True(Near(Letter("dogs", 0), Letter("and", 2)));
 		Assert.NotEqual(before, Word("dogs").linkedWordTree.linkedWordTreeRecolorComponent.TreeColor);
 		Assert.Contains("sounds playing: LetterConnected", Host.Report());
+		// The joined tree's colour turns gradually.
+		Color turning = Word("dogs").GetLetterTileComponents()[0].letterSpriteBacking.color;
+		Assert.True(turning != before && turning != goal);
+		Host.Run("wait 1");
+		Assert.Equal(goal, Word("dogs").GetLetterTileComponents()[0].letterSpriteBacking.color);
 
 		// Same orientation on an equal letter: snaps back with the invalid sound.
 		Vector3 cats = Letter("cats", 0);

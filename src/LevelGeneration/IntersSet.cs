@@ -202,8 +202,7 @@ public class IntersSet {
 	}
 
 	/// <summary>
-	/// The position is tested against the first word's own letter or, when the word is second,
-	/// against OtherLetterPosition.
+	/// The position is tested against the word's own letter, whichever side of the inter it is.
 	/// </summary>
 	public List<Inter> AllIntersectionsDependentOn(Word word, int pos) {
 		List<Inter> dependentInters = new List<Inter> ();
@@ -211,7 +210,7 @@ public class IntersSet {
 		if (intersectionsByWord.ContainsKey (word)) {
 			foreach (Inter inter in intersectionsByWord[word]) {
 				if ((inter.GetFirstWord() == word && inter.MyLetterPosition(word) == pos) ||
-				    (inter.GetSecondWord() == word && inter.OtherLetterPosition(word) == pos)) {
+				    (inter.GetSecondWord() == word && inter.MyLetterPosition(word) == pos)) {
 					dependentInters.Add (inter);
 				}
 			}

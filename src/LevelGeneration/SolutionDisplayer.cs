@@ -386,7 +386,7 @@ namespace LevelGeneration
 			Vector3 attributionParentPosition = new Vector3(leastX, minY, 0);
 			attributionParent.transform.position = attributionParentPosition;
 
-			attributionParent.GetComponentInChildren<TextMesh>().text = attribution;
+			attributionParent.GetComponentInChildren<TextMesh>().text = AttributionTextWithNewlines(attribution);
 
 			
 			if ((fbFriendId != null) && (fbFriendId.Length > 0))
@@ -541,9 +541,8 @@ namespace LevelGeneration
 			if (dir == Dir.DOWN)
 			{
 				MoveWord(w, x, y, true);
-				// Unlike the other directions, this moves lowestFreeY to the word's last row
-				// rather than to the row below it.
-				if (y+1 > lowestFreeY) { lowestFreeY = y + printWordLength; }
+				// lowestFreeY moves to the row below the word's last letter.
+				if (y + printWordLength > lowestFreeY) { lowestFreeY = y + printWordLength; }
 				y += 1 + printWordLength;
 			}
 			if (dir == Dir.LEFT)

@@ -97,9 +97,21 @@ namespace UnityEngine
 			return EngineHost.StartCoroutine(this, routine);
 		}
 
-		/// Stops only coroutines started by this name; none is (StartCoroutine(string) is not called).
+		/// Runs the named method of this behaviour as a coroutine, which StopCoroutine(name) can stop.
+		public Coroutine StartCoroutine(string methodName)
+		{
+			Coroutine co = EngineHost.StartCoroutine(this, (IEnumerator)EngineHost.Call(this, methodName, null));
+			if (co != null)
+			{
+				co.name = methodName;
+			}
+			return co;
+		}
+
+		/// Stops only coroutines started by this name.
 		public void StopCoroutine(string methodName)
 		{
+			EngineHost.StopCoroutines(this, methodName);
 		}
 
 		public void StopAllCoroutines()
@@ -121,6 +133,7 @@ namespace UnityEngine
 	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
+		internal string name;
 		internal IEnumerator routine;
 		internal bool done, endOfFrame;
 		internal int resumeFrame;

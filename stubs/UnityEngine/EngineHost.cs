@@ -376,11 +376,11 @@ namespace UnityEngine
 			routines.RemoveAll(co => co.done);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
+		internal static void StopCoroutines(MonoBehaviour owner, string name = null)
 		{
 			foreach (Coroutine co in routines)
 			{
-				if (ReferenceEquals(co.owner, owner))
+				if (ReferenceEquals(co.owner, owner) && (name == null || co.name == name))
 				{
 					co.done = true;
 				}
