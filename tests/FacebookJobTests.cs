@@ -104,7 +104,7 @@ public class FacebookJobTests : IDisposable
 		Transform share = GameObject.Find("ShareButton").transform;
 		Host.Tap(share.GetComponent<tk2dUIItem>(), share.position + new Vector3(1.2f, -1.2f, 0));
 		Host.Run("wait 1");
-		Assert.Equal(FacebookScenes.FacebookLevel, Application.loadedLevelName);
+		Assert.Equal(LevelProgressManager.LevelState.ANIMATING_OUT, LevelProgressManager.GetLevelProgressManager().CurrentLevelState);
 		string file = Path.Combine(Application.persistentDataPath, "AZFacebookEmptyLevelScreenshot.png");
 		Assert.True(button.postScreenshotToFacebookWorkingGameObject.activeSelf);
 		byte[] bytes = File.ReadAllBytes(file);

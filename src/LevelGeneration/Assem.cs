@@ -89,8 +89,8 @@ namespace LevelGeneration {
 
         // Height and Width of the Solution, relative to the Delta
         public Int32 Width(Delta delta = null) {
-            // Spans are measured as right minus left and are not inclusive. A word covering x = 0
-            // to 4 has width 4, not 5.
+            // Spans are measured as right minus left, the right bound lying past the last cell. A
+            // word on cells x = 0 to 3 has bounds 0 and 4, so width 4.
             if (delta != null) {
                 Int32 leftES  = Math.Min(this.atXY.boundXleft, delta.atXY.boundXleft);
                 Int32 rightES = Math.Max(this.atXY.boundXright, delta.atXY.boundXright);
