@@ -42,8 +42,8 @@ public class LetterContainerComponent : MonoBehaviour
 		// Letters are sorted by local x so that index 0 is the leftmost letter. That index sets
 		// each connection effect's alpha and delay. The components follow their objects' order, so
 		// a null entry keeps its place.
-		letterComponents = letterGameObjects.OrderBy(arg => arg.transform.localPosition.x).Select(arg => arg.GetComponent<LetterComponent>()).ToList();
 		letterGameObjects = letterGameObjects.OrderBy(arg => arg.transform.localPosition.x).ToList();
+		letterComponents = letterGameObjects.Select(arg => arg.GetComponent<LetterComponent>()).ToList();
 	}
 	
 	public void SetAllLettersBackgroundColor(Color newColor)
