@@ -36,16 +36,16 @@ public class CyclePostScreenshotToFacebookButtonComponent : MonoBehaviour
 		postScreenshotToFacebookWorkingGameObject.SetActive(false);
 		postScreenshotToFacebookDoneGameObject.SetActive(false);
 		
-		ButtonState audioState = EndingWordAnimator.postScreenshotToFacebookState;
-		if ( audioState == ButtonState.DEFAULT)
+		ButtonState buttonState = EndingWordAnimator.postScreenshotToFacebookState;
+		if ( buttonState == ButtonState.DEFAULT)
 		{
 			postScreenshotToFacebookDefaultGameObject.SetActive(true);
 		}
-		else if (audioState == ButtonState.SENDING )
+		else if (buttonState == ButtonState.SENDING )
 		{
 			postScreenshotToFacebookWorkingGameObject.SetActive(true);
 		}
-		else if (audioState == ButtonState.DONE )
+		else if (buttonState == ButtonState.DONE )
 		{
 			postScreenshotToFacebookDoneGameObject.SetActive(true);
 		}

@@ -11,18 +11,18 @@ public class DestroySelfAndParentsComponent : BaseMonoBehaviour
 	/// </summary>
 	public void DestroySelfAndParents()
 	{
-		GameObject debugParent = this.gameObject;
+		GameObject iterateParent = this.gameObject;
 		Transform nullableParentTransform;
 		do
 		{
-			nullableParentTransform = debugParent.transform.parent;
+			nullableParentTransform = iterateParent.transform.parent;
 			if(nullableParentTransform != null)
 			{
-				debugParent = nullableParentTransform.gameObject;
+				iterateParent = nullableParentTransform.gameObject;
 			}
 		}
 		while(nullableParentTransform != null);
 		
-        Destroy ( debugParent );
+        Destroy ( iterateParent );
 	}
 }

@@ -74,9 +74,9 @@ public class Fasebook : MonoBehaviour
 	protected WordSet GetBestSolvableWordSet(string headline, Stopwatch stopwatch) {
 		// The generator and the bidding loop get a quarter of the total time budget; the remainder
 		// is handed to LevelGenerator below. With 2 seconds this is 0.5 s.
-		float elapsedTime = solutionSearchTimeOutSeconds / 4f;
+		float quitAfterSeconds = solutionSearchTimeOutSeconds / 4f;
 		List<WordSet> bids = new List<WordSet>();
-		IEnumerator<WordSet> gen = WordSetGenerator.GenerateSolvableWordSetsFromSentence(headline, minWordLength, maxSolutionWidth, maxSolutionHeight, minWordsInSolution, maxWordsInSolution, elapsedTime, stopwatch).GetEnumerator();
+		IEnumerator<WordSet> gen = WordSetGenerator.GenerateSolvableWordSetsFromSentence(headline, minWordLength, maxSolutionWidth, maxSolutionHeight, minWordsInSolution, maxWordsInSolution, quitAfterSeconds, stopwatch).GetEnumerator();
 		bool gaveUp = false;
 
 		// Stops at whichever comes first: enough bids, the time budget, or an exhausted generator.
@@ -85,7 +85,7 @@ public class Fasebook : MonoBehaviour
 			bids.Add(ws);
 			// The timeout is checked only after a set is added, so at least one bid is kept once
 			// the generator yields; a budget of zero or less disables the timeout.
-			if(solutionSearchTimeOutSeconds > 0 && (stopwatch.ElapsedMilliseconds / 1000f) >= elapsedTime) {
+			if(solutionSearchTimeOutSeconds > 0 && (stopwatch.ElapsedMilliseconds / 1000f) >= quitAfterSeconds) {
 				gaveUp = true;
 			}
 		}

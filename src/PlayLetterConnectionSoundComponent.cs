@@ -14,8 +14,8 @@ public class PlayLetterConnectionSoundComponent : MonoBehaviour
 	
 	public void PlayLetterConnectedSound()
 	{
-		int randomSound = Random.Range(0, connectionMadeSounds.Length);
-		AudioClip currentSound = connectionMadeSounds[randomSound];
+		int randomSoundIndex = Random.Range(0, connectionMadeSounds.Length);
+		AudioClip currentSound = connectionMadeSounds[randomSoundIndex];
 		
 		this.linkedConnectionEffectAudioSourceComponent.audio.clip = currentSound;
 		this.linkedConnectionEffectAudioSourceComponent.Play();
@@ -23,8 +23,8 @@ public class PlayLetterConnectionSoundComponent : MonoBehaviour
 	
 	public void PlayGlowAnimationSounds()
 	{
-		int randomSound = Random.Range(0, glowAnimationSounds.Length);
-		AudioClip currentSound = glowAnimationSounds[randomSound];
+		int randomSoundIndex = Random.Range(0, glowAnimationSounds.Length);
+		AudioClip currentSound = glowAnimationSounds[randomSoundIndex];
 		
 		this.linkedGlowAnimationAudioSourceComponent.audio.clip = currentSound;
 		this.linkedGlowAnimationAudioSourceComponent.Play();

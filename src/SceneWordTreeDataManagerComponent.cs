@@ -75,12 +75,12 @@ public class SceneWordTreeDataManagerComponent : MonoBehaviour
 		if(rethemeLevel) {
 			UniqueLevelInformationComponent levelInformation = (FindObjectOfType(typeof (UniqueLevelInformationComponent))) as UniqueLevelInformationComponent;
 			
-			int labelLetterIndexInTileSet = 0;
+			int colorIndexInTheme = 0;
 			// Colour indices cycle through the theme: with 3 colours, words get 0,1,2,0,1…
-			for(int colorIndexInTheme = 0; colorIndexInTheme < wordList.Count; ++colorIndexInTheme) {
-				WordComponent labelLetter = wordList[colorIndexInTheme];
-				labelLetter.wordColorIndexInTheme = labelLetterIndexInTileSet;
-				labelLetterIndexInTileSet = (labelLetterIndexInTileSet+1)%levelInformation.GetLevelInformation().tileColorSet.Length;
+			for(int wordIndex = 0; wordIndex < wordList.Count; ++wordIndex) {
+				WordComponent word = wordList[wordIndex];
+				word.wordColorIndexInTheme = colorIndexInTheme;
+				colorIndexInTheme = (colorIndexInTheme+1)%levelInformation.GetLevelInformation().tileColorSet.Length;
 			}
 			
 			// Theme refresh follows the index assignment so the new indices are applied.

@@ -34,20 +34,20 @@ public class WordCameraPaddingColliderContainerComponent : MonoBehaviour
 	// MEMBER METHODS
 	public float GetAmountOutsideBounds(Camera camera)
 	{
-		float maxArgVertical = Mathf.Max(GetAmountOutsideBoundsPerSide(camera, LeftPaddingObject), GetAmountOutsideBoundsPerSide(camera, RightPaddingObject));
-		float maxArgHorizontal = Mathf.Max(GetAmountOutsideBoundsPerSide(camera, TopPaddingObject), GetAmountOutsideBoundsPerSide(camera, BottomPaddingObject));
+		float maxHorizontal = Mathf.Max(GetAmountOutsideBoundsPerSide(camera, LeftPaddingObject), GetAmountOutsideBoundsPerSide(camera, RightPaddingObject));
+		float maxVertical = Mathf.Max(GetAmountOutsideBoundsPerSide(camera, TopPaddingObject), GetAmountOutsideBoundsPerSide(camera, BottomPaddingObject));
 		
-		return Mathf.Max( maxArgVertical, maxArgHorizontal );
+		return Mathf.Max( maxHorizontal, maxVertical );
 	}
 	
 	protected float GetAmountOutsideBoundsPerSide(Camera camera, GameObject paddingObject)
 	{
-		Vector3 percentOffScreen = camera.WorldToViewportPoint(paddingObject.transform.position);
+		Vector3 viewportPosition = camera.WorldToViewportPoint(paddingObject.transform.position);
 		
-		float percentOutsideLeft = -percentOffScreen.x;
-		float percentOutsideRight = percentOffScreen.x - 1.0f;
-		float percentOutsideDown = -percentOffScreen.y;
-		float percentOutsideUp = percentOffScreen.y - 1.0f;
+		float percentOutsideLeft = -viewportPosition.x;
+		float percentOutsideRight = viewportPosition.x - 1.0f;
+		float percentOutsideDown = -viewportPosition.y;
+		float percentOutsideUp = viewportPosition.y - 1.0f;
 		
 		// A viewport x of 1.2 gives 0.2 outside on the right, while the other sides come out
 		// negative.
@@ -60,20 +60,20 @@ public class WordCameraPaddingColliderContainerComponent : MonoBehaviour
 	/// </summary>
 	public float GetAmountInsideBounds(Camera camera)
 	{
-		float maxArgVertical = Mathf.Min(GetAmountInsideBoundsPerSide(camera, LeftPaddingObject), GetAmountInsideBoundsPerSide(camera, RightPaddingObject));
-		float maxArgHorizontal = Mathf.Min(GetAmountInsideBoundsPerSide(camera, TopPaddingObject), GetAmountInsideBoundsPerSide(camera, BottomPaddingObject));
+		float minHorizontal = Mathf.Min(GetAmountInsideBoundsPerSide(camera, LeftPaddingObject), GetAmountInsideBoundsPerSide(camera, RightPaddingObject));
+		float minVertical = Mathf.Min(GetAmountInsideBoundsPerSide(camera, TopPaddingObject), GetAmountInsideBoundsPerSide(camera, BottomPaddingObject));
 		
-		return Mathf.Min( maxArgVertical, maxArgHorizontal );
+		return Mathf.Min( minHorizontal, minVertical );
 	}
 	
 	protected float GetAmountInsideBoundsPerSide(Camera camera, GameObject paddingObject)
 	{
-		Vector3 percentOffScreen = camera.WorldToViewportPoint(paddingObject.transform.position);
+		Vector3 viewportPosition = camera.WorldToViewportPoint(paddingObject.transform.position);
 		
-		float percentInsideLeft = percentOffScreen.x;
-		float percentInsideRight = 1.0f - percentOffScreen.x;
-		float percentInsideDown = percentOffScreen.y;
-		float percentInsideUp = 1.0f - percentOffScreen.y;
+		float percentInsideLeft = viewportPosition.x;
+		float percentInsideRight = 1.0f - viewportPosition.x;
+		float percentInsideDown = viewportPosition.y;
+		float percentInsideUp = 1.0f - viewportPosition.y;
 		
 		float percentInside = Mathf.Min(Mathf.Min(percentInsideLeft, percentInsideRight), Mathf.Min(percentInsideDown, percentInsideUp));
 		

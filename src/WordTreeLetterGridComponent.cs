@@ -132,9 +132,9 @@ public class WordTreeLetterGridComponent : MonoBehaviour
 
         // This assumes every child of the tree being merged has a WordComponent. The children are
         // collected before relinking, because relinking moves them out of that transform.
-        int totalParentsInWordsTreeToAdd = treeToAdd.gameObject.transform.childCount;
+        int totalChildrenInTreeToAdd = treeToAdd.gameObject.transform.childCount;
         
-        for (int i = 0; i < totalParentsInWordsTreeToAdd; i++)
+        for (int i = 0; i < totalChildrenInTreeToAdd; i++)
         {
             GameObject currentChild = treeToAdd.gameObject.transform.GetChild(i).gameObject;
             WordComponent currentWord = currentChild.GetComponent<WordComponent>();
@@ -144,7 +144,7 @@ public class WordTreeLetterGridComponent : MonoBehaviour
         // First change all the word linakges
         WordComponent currentWordComponent = null;
 
-        for (int i = 0; i < totalParentsInWordsTreeToAdd; i++)
+        for (int i = 0; i < totalChildrenInTreeToAdd; i++)
         {
             currentWordComponent = wordsInTreeToAdd[i];
             currentWordComponent.UpdateLinkageToNewTree(linkedWordTreeComponent);
@@ -276,16 +276,15 @@ public class WordTreeLetterGridComponent : MonoBehaviour
                 // Check up vertical
                 Vector2 upVerticalGridSpace = new Vector2(gridIndex.x, gridIndex.y + 1);
                 Vector2 downVerticalGridSpace = new Vector2(gridIndex.x, gridIndex.y - 1);
-                // Despite their names, "left" is x+1 and "right" is x-1; together the four checks
-                // still cover every side.
-                Vector2 leftHorizontalGridSpace = new Vector2(gridIndex.x+1, gridIndex.y);
-                Vector2 rightHorizontalGridSpace = new Vector2(gridIndex.x - 1, gridIndex.y);
+                // Together the four checks cover every side.
+                Vector2 rightHorizontalGridSpace = new Vector2(gridIndex.x+1, gridIndex.y);
+                Vector2 leftHorizontalGridSpace = new Vector2(gridIndex.x - 1, gridIndex.y);
                 
                 if (
                    IsSpaceNextToNonConnectingLetterValid(upVerticalGridSpace, newTreePositionToLetterMap) == false ||
                    IsSpaceNextToNonConnectingLetterValid(downVerticalGridSpace, newTreePositionToLetterMap) == false ||
-                   IsSpaceNextToNonConnectingLetterValid(leftHorizontalGridSpace, newTreePositionToLetterMap) == false ||
-                   IsSpaceNextToNonConnectingLetterValid(rightHorizontalGridSpace, newTreePositionToLetterMap) == false
+                   IsSpaceNextToNonConnectingLetterValid(rightHorizontalGridSpace, newTreePositionToLetterMap) == false ||
+                   IsSpaceNextToNonConnectingLetterValid(leftHorizontalGridSpace, newTreePositionToLetterMap) == false
                    )
                 {
                     Logger.Log("WordTreeComponent", "Rejecting connection because the letter '" + currentLetterTile.letterCharacter + "' in word '" + wordToAdd.wordString + "' at space " + gridIndex + ". It has letters next to it");

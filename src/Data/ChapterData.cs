@@ -100,13 +100,13 @@ namespace Data
         {
             get
             {
-                bool owned = false;
+                bool unlocked = false;
 
                 //We say a chapter is unlocked as soon as the first level is unlocked
                 LevelData level = LevelsInChapter[0];
-                owned = level.Unlocked;
+                unlocked = level.Unlocked;
 
-                return owned;
+                return unlocked;
             }
         }
 

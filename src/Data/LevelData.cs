@@ -65,11 +65,11 @@ namespace Data
         {
             get
             {
-                bool owned = false;
+                bool unlocked = false;
 
-                owned = DataManager.LevelIsUnlocked(this);
+                unlocked = DataManager.LevelIsUnlocked(this);
 
-                return owned;
+                return unlocked;
             }
         }
 
@@ -77,11 +77,11 @@ namespace Data
         {
             get
             {
-                bool owned = false;
+                bool skipped = false;
 
-                owned = DataManager.LevelHasBeenSkipped(this);
+                skipped = DataManager.LevelHasBeenSkipped(this);
 
-                return owned;
+                return skipped;
             }
         }
 
@@ -89,11 +89,11 @@ namespace Data
         {
             get
             {
-                bool owned = false;
+                bool completed = false;
 
-                owned = DataManager.LevelIsCompleted(this);
+                completed = DataManager.LevelIsCompleted(this);
 
-                return owned;
+                return completed;
             }
         }
     }

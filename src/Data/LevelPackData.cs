@@ -95,12 +95,12 @@ namespace Data
         {
             get
             {
-                bool owned = false;
+                bool unlocked = false;
 
                 ChapterData chapter = ChaptersInPack[0];
-                owned = chapter.Unlocked;
+                unlocked = chapter.Unlocked;
 
-                return owned;
+                return unlocked;
             }
         }
     }

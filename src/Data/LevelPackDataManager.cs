@@ -14,20 +14,20 @@ namespace Data
 
         public LevelPackDataManager()
         {
-            m_pLevelPackDataMap = GetAllCardDataFromXml();
+            m_pLevelPackDataMap = GetAllLevelPackDataFromXml();
         }
 
         public LevelPackData GetLevelPackData(string levelPackId)
         {
-            LevelPackData cardData;
+            LevelPackData levelPackData;
             string sKeyValue = levelPackId.ToUpper();
 
-            if (!m_pLevelPackDataMap.TryGetValue(sKeyValue, out cardData))
+            if (!m_pLevelPackDataMap.TryGetValue(sKeyValue, out levelPackData))
             {
-                cardData = null;
+                levelPackData = null;
             }
 
-            return cardData;
+            return levelPackData;
         }
 
         public ChapterData GetChapterFromChapterNum(int chapterNum, out LevelPackData associatedPack)
@@ -58,7 +58,7 @@ namespace Data
             return returnData;
         }
 
-        private Dictionary<string, LevelPackData> GetAllCardDataFromXml()
+        private Dictionary<string, LevelPackData> GetAllLevelPackDataFromXml()
 	    {
             string sLevelPackName;
             string sLevelPackIDCode;

@@ -263,14 +263,14 @@ namespace LevelGeneration {
         /// </summary>
         public void Transpose() {
             atXY.Transpose();
-            Dictionary<Word, WordPlacement> wp2 = new Dictionary<Word, WordPlacement>();
+            Dictionary<Word, WordPlacement> transposedPlacements = new Dictionary<Word, WordPlacement>();
             foreach (Word word in this.wordPlacements.Keys) {
                 WordPlacement wp = this.wordPlacements[word];
                 Int32 originX = wp.originY;
                 Int32 originY = wp.originX;
-                wp2[word] = new WordPlacement(originX, originY, !wp.isVertical);
+                transposedPlacements[word] = new WordPlacement(originX, originY, !wp.isVertical);
             }
-            this.wordPlacements = wp2;
+            this.wordPlacements = transposedPlacements;
         }
 
         // Given an intersection that isn't already placed into this Assem,

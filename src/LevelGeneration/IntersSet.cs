@@ -225,13 +225,13 @@ public class IntersSet {
 	public List<Inter> GetFewestWordsIntersections() {
 		// NOTE:  This does not provide any consideration to which word has the fewest unique intersections!
 		Word wordWithFewest = null;
-		int minWords = 0;
+		int minInters = 0;
 		foreach (KeyValuePair<Word,List<Inter>> entry in intersectionsByWord) {
 			Word w = entry.Key;
 			List<Inter> inters = entry.Value;
-			if (wordWithFewest == null || inters.Count < minWords) {
+			if (wordWithFewest == null || inters.Count < minInters) {
 				wordWithFewest = w;
-				minWords = inters.Count;
+				minInters = inters.Count;
 			}
 		}
 		if (wordWithFewest == null) {

@@ -356,10 +356,10 @@ namespace LevelGeneration
     public void SetIntersectionAt(int x, int y)
     {
         KeyValuePair<int, int> xy = new KeyValuePair<int, int>(x, y);
-        KeyValuePair<char, bool> kv2;
-        if (!TryGetValue(xy, out kv2))
+        KeyValuePair<char, bool> existingValue;
+        if (!TryGetValue(xy, out existingValue))
             throw new LevelGenerationException("XYarray::SetIntersectionAt():  could not get existing value at key: (" + x + "," + y + ")");
-        this[xy] = new KeyValuePair<char, bool>(kv2.Key, true);
+        this[xy] = new KeyValuePair<char, bool>(existingValue.Key, true);
     }
     
     /// <summary>
