@@ -132,8 +132,6 @@ public class AutoZoomCameraComponent : MonoBehaviour
 		// We loop through every typed word and check if it is out of bounds
 		for (int i = 0; i < allWordsInScene.Count; ++i)
 		{
-			WordComponent wordComponent = allWordsInScene[i]; 
-
 			float thisAmountInside = allWordsInScene[i].GetAmountInsideBounds(linkedCamera.camera); 
 			float thisAmountOutside = allWordsInScene[i].GetAmountOutsideBounds(linkedCamera.camera); 
 

@@ -39,7 +39,7 @@ public class CycleAudioStateButtonComponent : MonoBehaviour
 		
 		AudioState audioState = PlayerDataManager.API.DataManager.CurrentAudioState;
 		// Value 0 is treated as the sound-on state.
-		if ( (int)audioState == 0)
+		if ( audioState == AudioState.AUDIO_ON)
 		{
 			soundOnGameObject.SetActive(true);
 		}

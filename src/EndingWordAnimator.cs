@@ -252,11 +252,10 @@ public bool FinalPassageExists { get; private set; }
             if (Input.GetMouseButtonDown(0)  || Input.touchCount >= 1) {
 
                 bool didCollide = false;
-                Vector3 temp = Vector3.zero;
-                temp = Input.mousePosition;
-                CyclePostScreenshotToFacebookButtonComponent paranoy = (CyclePostScreenshotToFacebookButtonComponent) FindObjectOfType(typeof(CyclePostScreenshotToFacebookButtonComponent));
-                BoxCollider collider = paranoy.GetComponent<BoxCollider>();
-                Ray ray = Camera.main.ScreenPointToRay(temp);
+                Vector3 mousePosition = Input.mousePosition;
+                CyclePostScreenshotToFacebookButtonComponent buttonComponent = (CyclePostScreenshotToFacebookButtonComponent) FindObjectOfType(typeof(CyclePostScreenshotToFacebookButtonComponent));
+                BoxCollider collider = buttonComponent.GetComponent<BoxCollider>();
+                Ray ray = Camera.main.ScreenPointToRay(mousePosition);
                 float mouseX = ray.origin.x;
                 float mouseY = ray.origin.y;
                 float xPosition = collider.collider.bounds.center.x;
@@ -305,8 +304,8 @@ public bool FinalPassageExists { get; private set; }
     protected void PostedScreenshotToFacebook(string error, object result)
     {
         postScreenshotToFacebookState = CyclePostScreenshotToFacebookButtonComponent.ButtonState.DONE;
-        CyclePostScreenshotToFacebookButtonComponent stuff = (CyclePostScreenshotToFacebookButtonComponent)FindObjectOfType(typeof(CyclePostScreenshotToFacebookButtonComponent));
-        if (stuff != null) { stuff.UpdateGameObjectActiveBasedOnState(); }
+        CyclePostScreenshotToFacebookButtonComponent buttonComponent = (CyclePostScreenshotToFacebookButtonComponent)FindObjectOfType(typeof(CyclePostScreenshotToFacebookButtonComponent));
+        if (buttonComponent != null) { buttonComponent.UpdateGameObjectActiveBasedOnState(); }
 
         string thePath = Application.persistentDataPath + "/AZ" + Application.loadedLevelName +  "Screenshot.png";
         if (File.Exists(thePath))

@@ -148,7 +148,6 @@ public class LetterComponent : BaseMonoBehaviour
 		Vector3 activeWordOffsetFromOtherLetter = GetPositionDifferenceBetweenOtherLetter(letterComponentToCheckForMatch);
 		
 		WordTreeComponent otherLetterTree = letterComponentToCheckForMatch.linkedWordComponent.linkedWordTree;
-		WordTreeComponent mainWordTree = this.linkedWordComponent.linkedWordTree;
 		if(otherLetterTree.IsValidTreeAddition(this.linkedWordComponent, activeWordOffsetFromOtherLetter))
 		{
 			return true;

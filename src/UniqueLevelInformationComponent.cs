@@ -121,7 +121,7 @@ public class UniqueLevelInformationComponent : MonoBehaviour
 			int colorIndex = currentWord.wordColorIndexInTheme;
 			
 			//we will skip if we are trying to set a color outside of the arrays limits
-			if(colorIndex != -1)
+			if(colorIndex != WordComponent.COLOR_NOT_IN_THEME)
 			{
 				if(colorIndex < 0 || 
 				   colorIndex >= levelInformation.tileColorSet.Length)
@@ -146,9 +146,9 @@ public class UniqueLevelInformationComponent : MonoBehaviour
 		// Backgrounds are removed from the end of the list so each RemoveAt shifts nothing.
 		while (currentBackgroundImagesInLevel.Count > 0)
 		{
-			var currentBackgroundGameObject = (BackgroundImageComponent)currentBackgroundImagesInLevel[currentBackgroundImagesInLevel.Count - 1];
+			var currentBackgroundImage = currentBackgroundImagesInLevel[currentBackgroundImagesInLevel.Count - 1];
 			currentBackgroundImagesInLevel.RemoveAt(currentBackgroundImagesInLevel.Count - 1);
-			currentBackgroundGameObject.DestroyBackgroundAndParentsImmediately();
+			currentBackgroundImage.DestroyBackgroundAndParentsImmediately();
 		}
 		
 		//load the new background

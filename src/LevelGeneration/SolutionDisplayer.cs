@@ -89,7 +89,7 @@ namespace LevelGeneration
 
 				KeyValuePair<int,int> wordOriginXYInTiles = assem.WordOrigin(w, true);
 
-				KeyValuePair<float, float> cocos2dOriginXY = new KeyValuePair<float, float>((float)wordOriginXYInTiles.Key, (float)wordOriginXYInTiles.Value);
+				KeyValuePair<float, float> cocos2dOriginXY = new KeyValuePair<float, float>(wordOriginXYInTiles.Key, wordOriginXYInTiles.Value);
 
 				GameObject goForWord = NewWordInTileCoords(w.ToString(), ("word-" + w.ToString().ToLower()), groupSolution ? solutionObj.transform : null, assem.WordIsVertical(w), cocos2dOriginXY, Color.Lerp(Color.Lerp(Color.black, Color.grey, 0.5f), Color.blue, 0.2f), "Words");
 				wordGameObjects[goForWord] = w;
@@ -111,7 +111,7 @@ namespace LevelGeneration
 				newWord.tag = tag;
 			}
 
-			KeyValuePair<float, float> newWordTranslation = WordTranslationByTileCoords(originXY, s.ToString().Length , vertical);
+			KeyValuePair<float, float> newWordTranslation = WordTranslationByTileCoords(originXY, s.Length , vertical);
 			newWord.transform.localPosition = new Vector3(newWordTranslation.Key, newWordTranslation.Value, 0);
 
 			WordComponent wordComponent = newWord.AddComponent("WordComponent") as WordComponent;
@@ -288,15 +288,15 @@ namespace LevelGeneration
 			
 			// The block is centred vertically. With 3 lines the spacing is 0.9, giving a height of
 			// 3 + 2*0.9 = 4.8 and a start of y = -2.4. The tile Y grows with each line.
-			float yDistortion = lines.Count + ((lines.Count - 1) * InterLineSpacing(lines));
-			float y = (yDistortion/2f) * -1f;
+			float blockHeight = lines.Count + ((lines.Count - 1) * InterLineSpacing(lines));
+			float y = (blockHeight/2f) * -1f;
 			
 			foreach (List<string> line in lines)
 			{
 				float sumWordsLength = 0;
 				foreach (string word in line)
 				{
-					sumWordsLength += (word).Length + INTER_WORD_SPACING;
+					sumWordsLength += word.Length + INTER_WORD_SPACING;
 				}
 				// Removes the spacing that was counted after the last word, so the line is centred
 				// on its visible width.
@@ -309,7 +309,7 @@ namespace LevelGeneration
 
 				foreach (string el in line)
 				{
-					string[] wordPartsSeparatedByPunctuation = Word.SeparatePunctuationFromEnds(el.ToString());
+					string[] wordPartsSeparatedByPunctuation = Word.SeparatePunctuationFromEnds(el);
 					string wordWithoutPunctuationAtEnds = wordPartsSeparatedByPunctuation[1];
 					string leadingPunctuation = wordPartsSeparatedByPunctuation[0];
 					string trailingPunctuation = wordPartsSeparatedByPunctuation[2];
@@ -619,12 +619,12 @@ namespace LevelGeneration
 		// "Words" across the scene is searched.
 		if (parentNode != null) { //only get the words for this solution (this is a sibling structure, so we shouldn't do .Count on our returned array)
 			foreach (Transform obj in parentNode.transform) {
-				foreach (WordComponent word in (obj as Component).GetComponents<WordComponent>()) { 
+				foreach (WordComponent word in obj.GetComponents<WordComponent>()) { 
 					allWords.Add(word);
 				}
 			} 
 		} else { //need to walk through the solution nodes (and in each solution node, walk through its word-tags (called "Words", which is a sibling bunch of WordComponents)
-			foreach(GameObject solutionNode in GameObject.FindGameObjectsWithTag("Words") as GameObject[]) {
+			foreach(GameObject solutionNode in GameObject.FindGameObjectsWithTag("Words")) {
 				foreach (WordComponent word in solutionNode.GetComponents<WordComponent>()) {
 					allWords.Add(word);
 				}

@@ -262,7 +262,7 @@ namespace LevelGeneration
 
 			foreach (Word w in this) {
 				string wordStr = w.ToString();
-				if (!BoringList.boringList.Contains(wordStr)) { r += (float)wordStr.Length; } //punish boring words
+				if (!BoringList.boringList.Contains(wordStr)) { r += wordStr.Length; } //punish boring words
 				allWordsWorthyOfIntersections.Add(w);
 			}
 

@@ -41,16 +41,16 @@ namespace Assets.Scripts.Components.UIComponents
                         {
                             PelriBexEngine.Instance.AppStoreLayer.PurchaseComplete -= purchaseLogger;
 
-                            string businessEventName = "BUY:";
+                            string businessEventName = Strings.Stats.BUY_GROUP;
                             businessEventName += this.purchaseInfoID;
-                            businessEventName += ":SELECTED";
+                            businessEventName += Strings.Stats.BUY_SELECTED;
                             if (e.State == Network.RequestState.Success)
                             {
-                                businessEventName += ":SUCCESS";
+                                businessEventName += Strings.Stats.BUY_SUCCESS;
                             }
                             else
                             {
-                                businessEventName += ":FAIL";
+                                businessEventName += Strings.Stats.BUY_FAIL;
                             }
 
                             // The business event always reports 199 in USD, whatever the store
