@@ -37,7 +37,7 @@ public class LetterConnectionEffectComponent : MonoBehaviour {
 		Color newSpriteColor = linkedLetterComponent.letterSpriteBacking.color;
 		// Alpha falls linearly from high at the first letter to low at the last. With 30 and 100
 		// over 5 letters, position 0 gets 100, position 2 gets 65 and position 4 gets 30.
-		// A one-letter word is its own first letter and gets high.
+		// A one-letter word is its own first letter and gets the high alpha.
 		float alphaToSet = lowAlphaEffectPercent + rangeOfAlpha * (totalLetters > 1 ? ((float)(totalLetters-1-thisLetterPostition)) / ((float)totalLetters-1.0f) : 1.0f);
 		newSpriteColor.a = alphaToSet / 100.0f;
 		newEffectSpriteComponent.linkedSpriteImage.color = newSpriteColor;

@@ -276,7 +276,6 @@ public class WordTreeLetterGridComponent : MonoBehaviour
                 // Check up vertical
                 Vector2 upVerticalGridSpace = new Vector2(gridIndex.x, gridIndex.y + 1);
                 Vector2 downVerticalGridSpace = new Vector2(gridIndex.x, gridIndex.y - 1);
-                // Together the four checks cover every side.
                 Vector2 rightHorizontalGridSpace = new Vector2(gridIndex.x+1, gridIndex.y);
                 Vector2 leftHorizontalGridSpace = new Vector2(gridIndex.x - 1, gridIndex.y);
                 
